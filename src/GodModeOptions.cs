@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GodModeOptions
+{
+    public bool ResetOnLanding;
+
+    public GodModeOptions(bool resetOnLanding = false)
+    {
+        ResetOnLanding = resetOnLanding;
+    }
+}

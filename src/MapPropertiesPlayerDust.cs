@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.WSA;
+using UnityEngine.UI.Extensions;
+using UnityEngine.UI;
+using EasyMobile;
+using DG.Tweening;
+using UnityEngine.Purchasing;
+
+[RequireComponent(typeof(DustMaker))]
+public class MapPropertiesPlayerDust : MonoBehaviour
+{
+    private void Start()
+    {
+        var controller = GameObject.FindObjectOfType<MapPropertiesController>();
+        if (!controller)
+        {
+            return;        
+        }
+
+        if (!controller.PlayerDust)
+        {
+            return;    
+        }
+
+        //isntall new dust prefab
+        gameObject.GetComponent<DustMaker>().dustPrefab = controller.PlayerDust;
+    }
+}

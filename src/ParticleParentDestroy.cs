@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ParticleParentDestroy : MonoBehaviour
+{
+    void OnParticleSystemStopped()
+    {
+        Destroy(transform.parent.gameObject);
+    }
+}
