@@ -17,6 +17,7 @@ public class AbstractCollectableComponent : MonoBehaviour
 	private void Start()
 	{
 		this._level = FindObjectOfType<LevelSceneController>();
+		this._battle = FindObjectOfType<BattleLevel>();
 
 		// Treasure state needs map and level info, so the check waits for the loaded event when
 		// the level is not ready.
@@ -33,7 +34,7 @@ public class AbstractCollectableComponent : MonoBehaviour
 	private void CheckTreasures()
 	{
 		// Hides a treasure that already has any saved state for this map and level.
-		if (!this._battle && Treasure != TeasuresEnum.None 
+		if (!this._battle && Treasure != TeasuresEnum.Nope 
 		    && MapLevelService.GetStateForLevel(Treasure.ToString(), _level.MapInfo.Name, _level.LevelInfo.LevelNumber) != CollectableStateEnum.None)
 		{
 			this.gameObject.SetActive(false);
@@ -78,7 +79,7 @@ public class AbstractCollectableComponent : MonoBehaviour
 		}
 		
 		// treasures
-		if (!this._battle && Treasure != TeasuresEnum.None)
+		if (!this._battle && Treasure != TeasuresEnum.Nope)
 		{
 			// Marks the treasure found so CheckTreasures hides it on later loads.
 			MapLevelService.SetStateForLevel(Treasure.ToString(), _level.MapInfo.Name, _level.LevelInfo.LevelNumber, CollectableStateEnum.Found);

@@ -13,7 +13,7 @@ public class BetaMenuScreen : AbstractPopupComponent
         {
             map.CompletedLevels = 0;
             PlayerPrefs.SetString(MapLevelService.GetStatePrefKey("stars", map.Name), null);
-            PlayerPrefs.SetString(MapLevelService.GetStatePrefKey("TREASURE_BIGCOINS", map.Name), null);
+            PlayerPrefs.SetString(MapLevelService.GetStatePrefKey(TeasuresEnum.BigCoins.ToString(), map.Name), null);
             PlayerPrefs.Save();
         }
 

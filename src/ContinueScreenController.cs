@@ -107,7 +107,7 @@ public class ContinueScreenController : AbstractPopupComponent
 
     // Grants 2 seconds of god mode to revive the hero. A rewarded ad grants 5 seconds.
     _players.CurrentPlayer.GodModeOn(2f, true);
-    Close(immediately: true);
+    Close(force: true);
   }
 
   private bool IsAllowedToBuyExtraLife
@@ -124,7 +124,7 @@ public class ContinueScreenController : AbstractPopupComponent
 
     _level.GetLogBuilder("resurrect_by_lifesaver").Send();
 
-    Close(immediately: true);
+    Close(force: true);
   }
 
   private void SponsoredExtraLife()
@@ -152,7 +152,7 @@ public class ContinueScreenController : AbstractPopupComponent
       {
         case RequestResultEnum.Success:
           _players.CurrentPlayer.GodModeOn(5f, true);
-          Close(immediately: true);
+          Close(force: true);
 
           _level.GetLogBuilder("resurrect_by_reward").Send();
           break;

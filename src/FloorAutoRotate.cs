@@ -14,7 +14,7 @@ public class FloorAutoRotate : MonoBehaviour
             return;
 
         iTween.RotateBy(gameObject, iTween.Hash(
-            "y", 360 * (Direction == RotateDirectionEnum.Left ? 1 : -1), 
+            "y", 360 * (Direction == RotateDirectionEnum.Clockwise ? 1 : -1), 
             "islocal", true, 
             "speed", Speed,
             "looptype","loop"));

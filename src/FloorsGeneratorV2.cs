@@ -327,7 +327,7 @@ public class FloorsGeneratorV2 : MonoBehaviour
 			}
 
 			var rotate = floor.AddComponent<FloorAutoRotate>();
-			rotate.Direction = UnityEngine.Random.Range( 0, 2 ) == 0 ? RotateDirectionEnum.Left : RotateDirectionEnum.Right;
+			rotate.Direction = UnityEngine.Random.Range( 0, 2 ) == 0 ? RotateDirectionEnum.Clockwise : RotateDirectionEnum.CounterClockwise;
 			// The float overload of Random.Range is used, so speed is any value between the
 			// bounds.
 			rotate.Speed     = UnityEngine.Random.Range( minSpeed, maxSpeed );

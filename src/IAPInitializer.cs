@@ -1,12 +1,9 @@
-using DG.Tweening;
-using EasyMobile;
 using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 public class IAPController : MonoBehaviour, IStoreListener
 {

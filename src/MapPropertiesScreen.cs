@@ -1,9 +1,5 @@
 using UnityEngine;
-using UnityEngine.WSA;
-using UnityEngine.UI.Extensions;
 using UnityEngine.UI;
-using EasyMobile;
-using DG.Tweening;
 using UnityEngine.Purchasing;
 
 [RequireComponent(typeof(Image))]

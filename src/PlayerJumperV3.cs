@@ -159,7 +159,7 @@ public class PlayerJumperV3 : APlayerJumper
 
 	private void OnSuperJump(LevelEventManager.StartStopStateEnum state)
 	{
-		if (state == LevelEventManager.StartStopStateEnum.START && (bool)SuperJumpSound)
+		if (state == LevelEventManager.StartStopStateEnum.OnStart && (bool)SuperJumpSound)
 		{
 			SoundsController.Instance.PlaySfx2(SuperJumpSoundVolume, SuperJumpSound);
 		}

@@ -219,7 +219,7 @@ public class StoreScreenComponent : AbstractPopupComponent
 			PlayerService.Instance.Coins -= StoreItems["LifeSavers"];
 			TipV2 tip = base.transform.Finds<TipV2>("screen", "TipV2");
 			Transform image = base.transform.Finds("screen", "Panel", "Content", "Tab01", "LifeSavers", "Image");
-			tip.Show(string.Format(LocalizationService.GetString("iap_item_add_life_saver"), 5), image, startActive: false);
+			tip.Show(string.Format(LocalizationService.GetString("iap_item_add_life_saver"), 5), image, withPaddings: false);
 			UpdateItems();
 		}
 	}
@@ -232,7 +232,7 @@ public class StoreScreenComponent : AbstractPopupComponent
 			PlayerService.Instance.Coins -= StoreItems["SkillMain"];
 			TipV2 tip = base.transform.Finds<TipV2>("screen", "TipV2");
 			Transform image = base.transform.Finds("screen", "Panel", "Content", "Tab01", "SkillMain", "Image");
-			tip.Show(string.Format(LocalizationService.GetString("iap_item_add_skill_main"), 1), image, startActive: false);
+			tip.Show(string.Format(LocalizationService.GetString("iap_item_add_skill_main"), 1), image, withPaddings: false);
 			UpdateItems();
 		}
 	}
@@ -245,7 +245,7 @@ public class StoreScreenComponent : AbstractPopupComponent
 			PlayerService.Instance.Coins -= StoreItems["SkillOwn"];
 			TipV2 tip = base.transform.Finds<TipV2>("screen", "TipV2");
 			Transform image = base.transform.Finds("screen", "Panel", "Content", "Tab01", "SkillOwn", "Image");
-			tip.Show(string.Format(LocalizationService.GetString("iap_item_add_skill_own"), 5), image, startActive: false);
+			tip.Show(string.Format(LocalizationService.GetString("iap_item_add_skill_own"), 5), image, withPaddings: false);
 			UpdateItems();
 		}
 	}
@@ -270,7 +270,7 @@ public class StoreScreenComponent : AbstractPopupComponent
 		else
 		{
 			PlayerService.Instance.Coins -= _heroes[index].Coins;
-			PlayerService.Instance.SetHeroActive(index, value: true);
+			PlayerService.Instance.SetHeroActive(index, isActive: true);
 			// Selecting inside a level restarts the current level with the new hero; outside a
 			// level only the tab is redrawn.
 			SelectHero(index);
@@ -284,7 +284,7 @@ public class StoreScreenComponent : AbstractPopupComponent
 		LevelSceneController level = Object.FindObjectOfType<LevelSceneController>();
 		if ((bool)level)
 		{
-			level.RepeatCurrentLevel(newGame: false);
+			level.RepeatCurrentLevel(confirm: false);
 		}
 		else
 		{

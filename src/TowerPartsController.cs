@@ -38,6 +38,19 @@ public partial class TowerPartsController : MonoBehaviour
                 .ToArray();
         }
     }
+
+    /// <summary>
+    /// The part nearest the camera's height, with its index in Childs; null when there is none.
+    /// </summary>
+    VisibledModel ChildVisibled {
+        get {
+            var cameraY = CustomCamera.transform.position.y;
+            return Childs
+                .Select((x, i) => new VisibledModel { Item = x, Index = i })
+                .OrderBy(x => Mathf.Abs(x.Y - cameraY))
+                .FirstOrDefault();
+        }
+    }
     #endregion
 
     private void AddTowerPart()

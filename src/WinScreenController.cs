@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
-using UnityEngine.WSA;
-using UnityEngine.UI.Extensions;
 using UnityEngine.UI;
-using EasyMobile;
-using DG.Tweening;
 using UnityEngine.Purchasing;
 
 [Obsolete]
