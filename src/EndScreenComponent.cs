@@ -103,7 +103,7 @@ public class EndScreenComponent : AbstractPopupComponent
             if (!IsNotLastLevel && !FindObjectOfType<BattleLevel>())
             {
                 IncompletedPanel.SetActive(true);
-                SkipButton.Finds<Text>("Text").text = levelController.SkipPrice.ToString("#,##0");
+                SkipButton.transform.Finds<Text>("Text").text = levelController.SkipPrice.ToString("#,##0");
                 // Skipping is allowed only when the player has at least the skip price in coins.
                 SkipButton.interactable = PlayerService.Instance.Coins >= levelController.SkipPrice;
             }

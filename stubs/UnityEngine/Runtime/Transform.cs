@@ -1,0 +1,261 @@
+// Stand-in for the Unity engine: Transform and RectTransform (local/world pose, hierarchy, lookup).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        private readonly List<Transform> _children = new List<Transform>();
+        private Transform _parent;
+        private Quaternion _localRotation = Quaternion.identity;
+
+        internal Transform()
+        {
+        }
+
+        public Transform parent
+        {
+            get => _parent;
+            set => SetParent(value, true);
+        }
+
+        public Transform root => _parent == null ? this : _parent.root;
+
+        public int childCount => _children.Count;
+
+        public Vector3 localPosition { get; set; }
+
+        public Quaternion localRotation
+        {
+            get => _localRotation;
+            set => _localRotation = value.normalized;
+        }
+
+        public Vector3 localScale { get; set; } = Vector3.one;
+
+        public Vector3 position
+        {
+            get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
+            set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
+        }
+
+        public Quaternion rotation
+        {
+            get => _parent == null ? _localRotation : _parent.rotation * _localRotation;
+            set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
+        }
+
+        public Vector3 eulerAngles
+        {
+            get => rotation.eulerAngles;
+            set => rotation = Quaternion.Euler(value);
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get => _localRotation.eulerAngles;
+            set => localRotation = Quaternion.Euler(value);
+        }
+
+        // Ignores the skew that rotated, non-uniformly scaled parents would give.
+        public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
+
+        public void SetParent(Transform p, bool worldPositionStays = true)
+        {
+            if (p == _parent)
+            {
+                return;
+            }
+            for (Transform t = p; t != null; t = t._parent)
+            {
+                if (t == this)
+                {
+                    throw new UnityException("Can't make a transform a child of itself or of its own children.");
+                }
+            }
+            bool wasActive = gameObject.activeInHierarchy;
+            Vector3 worldPosition = position;
+            Quaternion worldRotation = rotation;
+            Vector3 worldScale = lossyScale;
+            _parent?._children.Remove(this);
+            _parent = p;
+            p?._children.Add(this);
+            if (worldPositionStays)
+            {
+                position = worldPosition;
+                rotation = worldRotation;
+                Vector3 parentScale = p == null ? Vector3.one : p.lossyScale;
+                localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y),
+                    Divide(worldScale.z, parentScale.z));
+            }
+            EngineHost.ActiveChanged(gameObject, wasActive);
+        }
+
+        public Transform GetChild(int index) => _children[index];
+
+        // A child name, or a path "a/b/c" of child names; inactive children are found too.
+        public Transform Find(string n)
+        {
+            Transform current = this;
+            foreach (string part in n.Split('/'))
+            {
+                if (part.Length == 0)
+                {
+                    continue;
+                }
+                current = current._children.Find(c => !c.IsDestroyed && c.gameObject.name == part);
+                if (current == null)
+                {
+                    return null;
+                }
+            }
+            return current;
+        }
+
+        public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
+
+        public Vector3 TransformPoint(Vector3 point)
+        {
+            Vector3 local = localPosition + _localRotation * Vector3.Scale(localScale, point);
+            return _parent == null ? local : _parent.TransformPoint(local);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 point)
+        {
+            Vector3 inParent = _parent == null ? point : _parent.InverseTransformPoint(point);
+            Vector3 unrotated = Quaternion.Inverse(_localRotation) * (inParent - localPosition);
+            return new Vector3(Divide(unrotated.x, localScale.x), Divide(unrotated.y, localScale.y),
+                Divide(unrotated.z, localScale.z));
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
+        }
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion delta = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self)
+            {
+                localRotation = _localRotation * delta;
+            }
+            else
+            {
+                rotation = delta * rotation;
+            }
+        }
+
+        public void LookAt(Transform target)
+        {
+            Vector3 direction = target.position - position;
+            if (direction.sqrMagnitude > 1e-12f)
+            {
+                rotation = Quaternion.LookRotation(direction);
+            }
+        }
+
+        internal IReadOnlyList<Transform> Children => _children;
+
+        internal virtual void CopyLocalValues(Transform source)
+        {
+            localPosition = source.localPosition;
+            _localRotation = source._localRotation;
+            localScale = source.localScale;
+        }
+
+        internal void TakeHierarchyFrom(Transform old)
+        {
+            _parent = old._parent;
+            if (_parent != null)
+            {
+                _parent._children[_parent._children.IndexOf(old)] = this;
+            }
+            foreach (Transform child in old._children)
+            {
+                child._parent = this;
+                _children.Add(child);
+            }
+            old._parent = null;
+            old._children.Clear();
+        }
+
+        internal void DetachFromParent()
+        {
+            _parent?._children.Remove(this);
+            _parent = null;
+        }
+
+        internal Component FindInChildren(Type type, bool includeInactive)
+        {
+            if (!includeInactive && !gameObject.activeInHierarchy)
+            {
+                return null;
+            }
+            Component own = gameObject.GetComponent(type);
+            if (own != null)
+            {
+                return own;
+            }
+            foreach (Transform child in _children)
+            {
+                Component found = child.FindInChildren(type, includeInactive);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        internal void CollectInChildren(Type type, bool includeInactive, IList result)
+        {
+            if (!includeInactive && !gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            gameObject.CollectComponents(type, result);
+            foreach (Transform child in _children)
+            {
+                child.CollectInChildren(type, includeInactive, result);
+            }
+        }
+
+        private static float Divide(float a, float b) => b == 0f ? 0f : a / b;
+    }
+
+    public sealed class RectTransform : Transform
+    {
+        public enum Axis
+        {
+            Horizontal = 0,
+            Vertical = 1
+        }
+
+
+        internal RectTransform()
+        {
+        }
+
+        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+
+        // Anchors are not modelled (always together) and the pivot is the centre: the size is the sizeDelta.
+        public Rect rect => new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y);
+
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+        }
+
+        internal override void CopyLocalValues(Transform source)
+        {
+            base.CopyLocalValues(source);
+            if (source is RectTransform rect)
+            {
+                sizeDelta = rect.sizeDelta;
+            }
+        }
+    }
+}
