@@ -101,6 +101,26 @@ namespace UnityEngine
             return copy;
         }
 
+        // A new component's serialized events, classes, arrays and lists are never null, as after deserialization.
+        public static void InitSerializedFields(Component component)
+        {
+            for (Type t = component.GetType(); t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo field in SerializedFields(t))
+                {
+                    Type type = field.FieldType;
+                    if (type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
+                        || field.GetValue(component) != null)
+                    {
+                        continue;
+                    }
+                    field.SetValue(component, type.IsArray
+                        ? Array.CreateInstance(type.GetElementType(), 0)
+                        : Activator.CreateInstance(type, true));
+                }
+            }
+        }
+
         // Copies the serialized fields declared from type down to (not including) stopAt.
         private static void CopyFields(object from, object to, Type type, Type stopAt, Dictionary<Object, Object> map, int depth)
         {

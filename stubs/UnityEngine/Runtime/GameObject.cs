@@ -114,6 +114,7 @@ namespace UnityEngine
                 }
             }
             Component component = Component.Create(componentType, this);
+            Cloner.InitSerializedFields(component);
             Components.Add(component);
             EngineHost.ComponentAdded(component);
             return component;
