@@ -193,7 +193,6 @@ namespace Host
             welcome.TimePanel.gameObject.Size(400, 20);
             welcome.TimePanel.Timeout = 3f;
             welcome.TimePanel.UpdateInterval = 0.05f;
-            welcome.TimePanel.OnCompleted = new UnityEvent();
         }
 
         private static void Pause(Transform canvas, LevelSceneController level)
@@ -273,7 +272,6 @@ namespace Host
             timer.TextTimer = Label(timer.Target.transform, "Text", "00:00");
             timer.TimeoutSeconds = 60;
             timer.StartOnAwake = false;
-            timer.OnCompleted = new UnityEvent();
         }
 
         private static void QuickBuy(Transform canvas)
@@ -367,7 +365,6 @@ namespace Host
             var sound = item.GetComponent<SoundTrigger>();
             sound.Sounds = Clips(name.ToLowerInvariant());
             sound.ParticleEffect = Obj<ParticleSystem>(item.transform, "Effect");
-            sound.OnTrigger = new UnityEvent();
             sound.Volume = 1f;
             sound.DestroyOnTrigger = true;
             return item;

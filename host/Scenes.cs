@@ -50,8 +50,6 @@ namespace Host
             slider.SpaceBetween = 100f;
             slider.AnimationSpeed = 0.5f;
             slider.BackScale = new Vector3(0.8f, 0.8f, 1f);
-            slider.OnStart = new UnityEvent();
-            slider.OnEnd = new UnityEvent();
             slider.OnEnd.AddListener(controller.UpdateUi);
             slider.NavLeft = Button(canvas, "NavLeft", slider.ShowPrev, "<");
             slider.NavRight = Button(canvas, "NavRight", slider.ShowNext, ">");
