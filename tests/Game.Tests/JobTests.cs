@@ -478,9 +478,11 @@ namespace Game.Tests
             Beta("OpenAllLevelsBtn");
             Assert.Equal(20, MapLevelService.Instance["map_01"].CompletedLevels);
             MapLevelService.SetStateForLevel("stars", "map_01", 0, 3);
+            MapLevelService.SetStateForLevel(TeasuresEnum.BigCoins.ToString(), "map_01", 0, CollectableStateEnum.Found);
             Beta("ResetLevelsBtn");
             Assert.Equal(0, MapLevelService.Instance["map_01"].CompletedLevels);
             Assert.Equal("", PlayerPrefs.GetString("PREF_STARS_map_01"));
+            Assert.Equal(CollectableStateEnum.None, MapLevelService.GetStateForLevel(TeasuresEnum.BigCoins.ToString(), "map_01", 0));
             Beta("ResetCoinsBtn");
             Beta("ResetStarsBtn");
             Assert.Equal((0, 0), (PlayerService.Instance.Coins, PlayerService.Instance.Stars));

@@ -155,7 +155,7 @@ namespace Game.Tests
             using var run = new GameRun();
             PlayerPrefs.SetInt("PREF_BATTLE_map_01", battle);
             SceneManagerService.Instance.LoadScene("map_01_battle", "mapName", "map_01");
-            run.Do("wait 0.1");
+            Assert.DoesNotContain("Error:", run.Do("wait 0.1"));
 
             var generator = Get<FloorsGeneratorV2>();
             Assert.Equal(
