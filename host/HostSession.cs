@@ -1,6 +1,5 @@
 // Host: one run of the game driven by typed commands; the console loop and the tests share it.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -16,7 +15,7 @@ namespace Host
     {
         private const SendMessageOptions Quiet = SendMessageOptions.DontRequireReceiver;
 
-        public const string Help =
+        private const string Help =
             "commands: click PATH | toggle PATH | key KEYCODE | axis VALUE | drag PATH DX | touch PATH | land PATH | "
             + "leave PATH | wait SECONDS | show [PATH] | quit";
 
@@ -30,10 +29,10 @@ namespace Host
             EngineHost.Step();
         }
 
-        // Runs one command line, writing what it has to say to Console.Out; false once the game quit.
-        public bool Execute(string commandLine)
+        // Runs one command line, writing what it has to say to Console.Out.
+        public void Execute(string commandLine)
         {
-            var line = (commandLine ?? "").Trim();
+            var line = commandLine.Trim();
             var cut = line.IndexOf(' ');
             var verb = (cut < 0 ? line : line.Substring(0, cut)).ToLowerInvariant();
             var args = cut < 0 ? "" : line.Substring(cut + 1).Trim();
@@ -89,8 +88,6 @@ namespace Host
             {
                 Say($"error: {e.GetType().Name}: {e.Message}");
             }
-
-            return !EngineHost.QuitRequested;
         }
 
         // PATH is names joined by '/', from a root object (scene or kept), e.g.
@@ -113,14 +110,14 @@ namespace Host
                 var candidates = current == null
                     ? EngineHost.RootObjects.Select(go => go.transform)
                     : current.Cast<Transform>();
-                current = candidates.Where(t => t != null && t.name == name).Skip(index).FirstOrDefault();
+                current = candidates.Where(t => t.name == name).Skip(index).FirstOrDefault();
                 if (current == null)
                 {
                     return null;
                 }
             }
 
-            return current == null ? null : current.gameObject;
+            return current?.gameObject;
         }
 
         private static void Say(string message)
@@ -128,16 +125,16 @@ namespace Host
             Console.Out.WriteLine(message);
         }
 
-        private static GameObject Require(string path, bool active = true)
+        private static GameObject Require(string path)
         {
-            var go = path.Length == 0 ? null : Find(path);
+            var go = Find(path);
             if (go == null)
             {
                 Say($"no object at '{path}'");
                 return null;
             }
 
-            if (active && !go.activeInHierarchy)
+            if (!go.activeInHierarchy)
             {
                 Say($"{path} is inactive");
                 return null;
@@ -218,27 +215,22 @@ namespace Host
             }
 
             var press = new Vector2(400f, 400f);
+            var moved = new Vector2(dx, 0f);
             var drag = go.GetComponent<IDragHandler>();
-            var end = go.GetComponent<IEndDragHandler>();
-            if (drag == null && end == null)
+            if (drag == null)
             {
-                var moved = new Vector2(dx, 0f);
-                EngineHost.SetTouches(new Touch { phase = TouchPhase.Moved, position = press, deltaPosition = moved });
-                EngineHost.Step();
-                return;
+                EngineHost.SetTouches(new Touch { phase = TouchPhase.Moved, deltaPosition = moved });
+            }
+            else
+            {
+                var data = new PointerEventData { pressPosition = press, position = press + moved, delta = moved };
+                EngineHost.Enqueue(() =>
+                {
+                    drag.OnDrag(data);
+                    go.GetComponent<IEndDragHandler>()?.OnEndDrag(data);
+                });
             }
 
-            var data = new PointerEventData
-            {
-                pressPosition = press,
-                position = press + new Vector2(dx, 0f),
-                delta = new Vector2(dx, 0f),
-            };
-            EngineHost.Enqueue(() =>
-            {
-                drag?.OnDrag(data);
-                end?.OnEndDrag(data);
-            });
             EngineHost.Step();
         }
 
@@ -268,16 +260,11 @@ namespace Host
                 return;
             }
 
+            // The hero is a child of the player object, which holds the jumper and moves.
             var hero = players.CurrentPlayer;
             var heroCollider = hero.GetComponent<Collider>();
-            var receivers = new List<GameObject> { hero.gameObject };
-            var jumper = players.GetComponent<APlayerJumper>();
-            if (jumper != null && jumper.gameObject != hero.gameObject)
-            {
-                receivers.Add(jumper.gameObject);
-            }
-
-            var body = jumper != null ? jumper.transform : hero.transform;
+            var body = players.transform;
+            var receivers = new[] { hero.gameObject, body.gameObject };
             var anyTrigger = target.isTrigger || heroCollider.isTrigger;
             switch (verb)
             {
@@ -289,7 +276,7 @@ namespace Host
                     {
                         MoveBody(body, heroCollider, target.bounds.center.y);
                         go.SendMessage("OnTriggerEnter", heroCollider, Quiet);
-                        receivers.ForEach(r => r.SendMessage("OnTriggerEnter", target, Quiet));
+                        Array.ForEach(receivers, r => r.SendMessage("OnTriggerEnter", target, Quiet));
                     });
                     break;
                 case "land" when target.isTrigger:
@@ -304,7 +291,7 @@ namespace Host
                         var top = target.bounds.max.y;
                         MoveBody(body, heroCollider, top + heroCollider.bounds.extents.y);
                         var point = new Vector3(hero.transform.position.x, top, hero.transform.position.z);
-                        receivers.ForEach(r => r.SendMessage("OnCollisionEnter", new Collision(target, point), Quiet));
+                        Array.ForEach(receivers, r => r.SendMessage("OnCollisionEnter", new Collision(target, point), Quiet));
                     });
                     break;
                 case "leave" when !anyTrigger:
@@ -314,7 +301,7 @@ namespace Host
                     EngineHost.Enqueue(() =>
                     {
                         go.SendMessage("OnTriggerExit", heroCollider, Quiet);
-                        receivers.ForEach(r => r.SendMessage("OnTriggerExit", target, Quiet));
+                        Array.ForEach(receivers, r => r.SendMessage("OnTriggerExit", target, Quiet));
                     });
                     break;
             }
@@ -334,7 +321,7 @@ namespace Host
         {
             if (path.Length == 0)
             {
-                foreach (var root in EngineHost.RootObjects.ToArray())
+                foreach (var root in EngineHost.RootObjects)
                 {
                     Print(root, 0);
                 }
@@ -351,7 +338,7 @@ namespace Host
 
         private static void Print(GameObject go, int depth)
         {
-            if (go == null || !go.activeSelf)
+            if (!go.activeSelf)
             {
                 return;
             }
@@ -422,7 +409,7 @@ namespace Host
             }
 
             Say(line.ToString());
-            foreach (Transform child in go.transform.Cast<Transform>().ToArray())
+            foreach (Transform child in go.transform)
             {
                 Print(child.gameObject, depth + 1);
             }
@@ -434,11 +421,11 @@ namespace Host
             const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
             foreach (var type in new[] { typeof(PlayerService), typeof(MapLevelService), typeof(SceneManagerService) })
             {
-                type.GetField("_instance", statics)?.SetValue(null, null);
+                type.GetField("_instance", statics).SetValue(null, null);
             }
 
-            typeof(IAPController).GetField("_storeController", statics)?.SetValue(null, null);
-            typeof(IAPController).GetField("_storeExtensionPrivider", statics)?.SetValue(null, null);
+            typeof(IAPController).GetField("_storeController", statics).SetValue(null, null);
+            typeof(IAPController).GetField("_storeExtensionPrivider", statics).SetValue(null, null);
             LocalizationService.Reset();
         }
     }

@@ -1,6 +1,6 @@
 // Host: builds the level scenes (map_01_00 ... map_01_19 share one layout) and the generated battle scene.
+using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using static Host.Kit;
 
@@ -17,7 +17,7 @@ namespace Host
         public static void BuildLevel()
         {
             var tip = Common();
-            var tower = Tower(typeof(FloorsRotation), typeof(FloorsGroup));
+            var tower = Tower();
             for (int i = 0; i < 8; i++)
             {
                 Floor(Obj(tower, $"Floor{i:00}"), 1).At(0, -FloorDistance * i);
@@ -31,7 +31,7 @@ namespace Host
             Pickup<CollectItemCoins>(tower, "Coins01", 100, "collect_coins_message", tip).At(0, -3, -TowerRadius);
             Pickup<CollectItemStar>(tower, "Star01", 1, null, tip).At(0, -9, -TowerRadius);
             Pickup<CollectItemCoins>(tower, "Coins02", 200, "collect_coins_message", tip).At(0, -15, -TowerRadius);
-            Enemy(tower, "Enemy").At(0, -18, -TowerRadius);
+            Enemy(tower).At(0, -18, -TowerRadius);
             Pickup<CollectItemStar>(tower, "Star02", 1, null, tip).At(0, -21, -TowerRadius);
             Pickup<CollectItemTime>(tower, "TimeBonus", 10, "collect_time_message", tip).At(0, -24, -TowerRadius);
             Pickup<CollectItemCoins>(tower, "Coins03", 300, "collect_coins_message", tip).At(0, -27, -TowerRadius);
@@ -46,17 +46,16 @@ namespace Host
         public static void BuildBattle()
         {
             var tip = Common();
-            var tower = Tower(typeof(FloorsRotation), typeof(FloorsGroup), typeof(FloorsGeneratorV2), typeof(BattleLevel));
+            var tower = Tower(typeof(FloorsGeneratorV2), typeof(BattleLevel));
             var generator = tower.GetComponent<FloorsGeneratorV2>();
-            generator.AvoidAllRespawned = false;
             generator.EnemiesPerFloor = 1;
             generator.Enemies2PerFloor = 1;
             generator.PrefabStartFloor = FloorPrefab("StartFloor", 1, 0);
             generator.PrefabEndFloor = FloorPrefab("EndFloor", 1, 0);
             Finish(generator.PrefabEndFloor.transform).At(0, -2, 0);
             generator.PrefabStar = Holder("Star", h => Pickup<CollectItemStar>(h, "Star", 1, null, tip));
-            generator.PrefabEnemy = Holder("Enemy", h => Enemy(h, "Enemy"));
-            generator.PrefabEnemy2 = Holder("Enemy2", h => Enemy(h, "Enemy"));
+            generator.PrefabEnemy = Holder("Enemy", h => Enemy(h));
+            generator.PrefabEnemy2 = Holder("Enemy2", h => Enemy(h));
             generator.PrefabCoins = Holder("Coins", h => Pickup<CollectItemCoins>(h, "Coin", 10, "collect_coins_message", tip));
             tower.GetComponent<BattleLevel>().PrefabTime =
                 Holder("TimeBonus", h => Pickup<CollectItemTime>(h, "Time", 15, "collect_time_message", tip));
@@ -67,16 +66,16 @@ namespace Host
             treasure.At(0, 1, -TowerRadius);
             generator.FloorsPrefabs = new[]
             {
-                Item(FloorPrefab("floor_01", 1, 4)),
-                Item(FloorPrefab("floor_02", 1, 4)),
-                Item(FloorPrefab("floor_03", 1, 4)),
-                Item(FloorPrefab("floor_04", 1, 4)),
-                Item(FloorPrefab("group_01-2-Easy", 2, 6)),
-                Item(FloorPrefab("group_02-2-WTF", 2, 6)),
-                Item(FloorPrefab("group_03-4-X", 4, 8)),
-                Item(FloorPrefab("group_04-3-SuperJump", 3, 6)),
-                Item(treasureGroup),
-            };
+                FloorPrefab("floor_01", 1, 4),
+                FloorPrefab("floor_02", 1, 4),
+                FloorPrefab("floor_03", 1, 4),
+                FloorPrefab("floor_04", 1, 4),
+                FloorPrefab("group_01-2-Easy", 2, 6),
+                FloorPrefab("group_02-2-WTF", 2, 6),
+                FloorPrefab("group_03-4-X", 4, 8),
+                FloorPrefab("group_04-3-SuperJump", 3, 6),
+                treasureGroup,
+            }.Select(prefab => new FloorsGeneratorV2.FloorItem { Element = prefab }).ToArray();
         }
 
         // Managers, level logic, hero, camera and UI; returns the tip prefab the pickups show.
@@ -86,7 +85,6 @@ namespace Host
             Obj<LevelEventManager>(null, "LevelEventManager");
             var level = Obj<LevelSceneController>(null, "LevelSceneController");
             level.SoundDeny = Clip("deny");
-            level.SoundDenyVolume = 1f;
             var player = Player();
             Camera(player);
             Obj<LevelCameraManager>(null, "LevelCameraManager");
@@ -108,27 +106,17 @@ namespace Host
             Scenes.GoogleGames(canvas);
             Scenes.Dialogs(canvas);
 
-            var tip = Prefab("CollectTip", typeof(TextMesh), typeof(Animator), typeof(AutoDestroyAnimation));
-            tip.GetComponent<Animator>().CurrentStateLength = 1f;
-            return tip;
+            return Prefab("CollectTip", typeof(TextMesh), typeof(Animator), typeof(AutoDestroyAnimation));
         }
 
         private static Transform Player()
         {
             var player = Obj(null, "Player", typeof(Rigidbody), typeof(PlayerJumperV3), typeof(PlayersManager));
             player.At(0, 1, -TowerRadius);
-            player.GetComponent<Rigidbody>().mass = 1f;
-            var jumper = player.GetComponent<PlayerJumperV3>();
-            jumper.SuperJumpSound = Clip("super_jump");
-            jumper.SuperJumpSoundVolume = 1f;
-            jumper.JumpVelocity = 10f;
-            jumper.MaxFallVelocity = 10f;
-            jumper.GravityValue = -9.81f;
+            player.GetComponent<PlayerJumperV3>().SuperJumpSound = Clip("super_jump");
             var hiro = Hero<Player01Component>(player.transform, "Player01");
-            hiro.OwnSkillJumpHeight = 6.5f;
             var miko = Hero<Player02Component>(player.transform, "Player02");
             miko.OwnSkillParticles = Obj<ParticleSystem>(miko.transform, "OwnSkillParticles");
-            miko.OwnSkillDuration = 20f;
             player.GetComponent<PlayersManager>().Players = new AbstractPlayerComponent[] { hiro, miko };
             return player.transform;
         }
@@ -137,12 +125,10 @@ namespace Host
         {
             var hero = Obj<T>(player, name, typeof(SphereCollider), typeof(Animator));
             hero.tag = "Player";
-            hero.GetComponent<SphereCollider>().radius = 0.5f;
             hero.BlinkObject = Obj(hero.transform, "Model");
             hero.EnchantParticles = Obj<ParticleSystem>(hero.transform, "EnchantParticles");
             hero.FootSteps = Clips("step_1", "step_2");
             hero.DeathSounds = Clips("death");
-            hero.IsSuperJumper = true;
             return hero;
         }
 
@@ -152,10 +138,7 @@ namespace Host
         {
             var camera = Obj<UnityEngine.Camera>(null, "MainCamera", typeof(CameraFolow2), typeof(CameraShaker)).At(0, 6, -15);
             camera.tag = "MainCamera";
-            var follow = camera.GetComponent<CameraFolow2>();
-            follow.target = player;
-            follow.smoothSpeed = 0.125f;
-            follow.MinOnly = true;
+            camera.GetComponent<CameraFolow2>().target = player;
         }
 
         private static void Hud(Transform canvas, LevelSceneController level)
@@ -171,15 +154,15 @@ namespace Host
                 Image(level.LevelTasks, $"Star{i:00}").gameObject.Inactive();
             }
 
-            var message = Ui<PlayerMessage>(canvas, "PlayerMessage");
-            message.TextView = Label(message.transform, "Text", "", null, true);
+            // PlayerMessage finds its "Text" itself.
+            Label(Ui<PlayerMessage>(canvas, "PlayerMessage").transform, "Text", "", null, true);
 
             var skill = Button(canvas, "SkillBtn", level.StartSkillOwn);
             var icon = Ui<SkillButtonHeroIcon>(skill.transform, "Icon");
             Image(icon.transform, "Hero00");
             Image(icon.transform, "Hero01");
             level.CounterSkillOwnText = Label(Image(skill.transform, "Counter").transform, "Text", "0");
-            level.CounterSkillMainText = Label(Ui(canvas, "SkillMainCounter").transform, "Text", "0");
+            level.CounterSkillMainText = Label(canvas, "SkillMainCounter", "0");
             Button(canvas, "PauseBtn", level.PauseGame, "Pause");
         }
 
@@ -192,7 +175,6 @@ namespace Host
             welcome.TimePanel = Ui<TimerPanelComponent>(screen, "TimePanel", typeof(Image));
             welcome.TimePanel.gameObject.Size(400, 20);
             welcome.TimePanel.Timeout = 3f;
-            welcome.TimePanel.UpdateInterval = 0.05f;
         }
 
         private static void Pause(Transform canvas, LevelSceneController level)
@@ -257,7 +239,6 @@ namespace Host
             popup.BuyExtraLifeButton = Button(w, "BuyExtraLifeBtn", null, "Buy a life");
             Image(popup.BuyExtraLifeButton.transform, "HeartIcon");
             Label(Image(popup.BuyExtraLifeButton.transform, "BuyImage").transform, "PriceText", "0");
-            popup.BuyExtraLifePrice = 1500;
 
             popup.SponsoredExtraLifeButton = Button(w, "AdBtn", null, "Watch a video");
             // The script hides the skip button's parent when the level can't be skipped.
@@ -270,8 +251,6 @@ namespace Host
             var timer = Ui<TimerScreen>(canvas, "TimerScreen");
             timer.Target = Image(timer.transform, "view").gameObject;
             timer.TextTimer = Label(timer.Target.transform, "Text", "00:00");
-            timer.TimeoutSeconds = 60;
-            timer.StartOnAwake = false;
         }
 
         private static void QuickBuy(Transform canvas)
@@ -289,34 +268,24 @@ namespace Host
             Button(screen, "OkBtn", tutorial.Close, "OK");
         }
 
-        private static Transform Tower(params System.Type[] components)
+        private static Transform Tower(params System.Type[] more)
         {
-            var tower = Obj(null, "FloorsGroup", components);
-            var rotation = tower.GetComponent<FloorsRotation>();
-            rotation.SpeedAxis = 250f;
-            rotation.SpeedTouch = 0.5f;
-            var group = tower.GetComponent<FloorsGroup>();
-            group.Distance = FloorDistance;
-            group.TowerPaddingTop = 10f;
-            group.TowerPaddingBottom = 15f;
-            group.MaterialTillingY = 0.5f;
+            var tower = Obj<FloorsRotation>(null, "FloorsGroup", more.Prepend(typeof(FloorsGroup)).ToArray());
+            tower.GetComponent<FloorsGroup>().Distance = FloorDistance;
             return tower.transform;
         }
 
         // A floor (or a group of stacked floors) with a FloorTrigger below each slab.
         private static GameObject Floor(GameObject floor, int slabs)
         {
-            var item = floor.AddComponent<FloorsGroupItem>();
-            item.TopMargin = 0f;
-            item.BottomMargin = (slabs - 1) * FloorDistance;
+            floor.AddComponent<FloorsGroupItem>().BottomMargin = (slabs - 1) * FloorDistance;
             for (int i = 0; i < slabs; i++)
             {
                 var slab = slabs == 1 ? floor : Obj(floor.transform, $"Slab{i}").At(0, -FloorDistance * i);
                 slab.layer = FloorLayer;
                 Box(slab, new Vector3(8f, 0.5f, 8f), false);
-                var trigger = Obj<FloorTrigger>(slab.transform, "FloorTrigger").At(0, -2f);
-                trigger.PositionTrigger = FloorTrigger.PositionEnum.LowFloor;
-                Box(trigger.gameObject, new Vector3(8f, 0.5f, 8f), true);
+                var trigger = Obj(slab.transform, "FloorTrigger", typeof(FloorTrigger)).At(0, -2f);
+                Box(trigger, new Vector3(8f, 0.5f, 8f), true);
             }
 
             return floor;
@@ -340,11 +309,6 @@ namespace Host
             return floor;
         }
 
-        private static FloorsGeneratorV2.FloorItem Item(GameObject prefab)
-        {
-            return new FloorsGeneratorV2.FloorItem { Element = prefab, Intensive = 1f };
-        }
-
         // A prefab whose item sits one level below its root (FloorsGeneratorV2.UpdateCoins expects that).
         private static GameObject Holder(string name, System.Action<Transform> fill)
         {
@@ -359,20 +323,17 @@ namespace Host
             var item = Obj<T>(parent, name, typeof(SoundTrigger));
             item.Amount = amount;
             item.CollectLocalizedMessageId = messageId;
-            item.Treasure = TeasuresEnum.Nope;
             item.TipPrefab = tip;
             Trigger(item.gameObject);
             var sound = item.GetComponent<SoundTrigger>();
             sound.Sounds = Clips(name.ToLowerInvariant());
             sound.ParticleEffect = Obj<ParticleSystem>(item.transform, "Effect");
-            sound.Volume = 1f;
-            sound.DestroyOnTrigger = true;
             return item;
         }
 
-        private static TakeDamageComponent Enemy(Transform parent, string name)
+        private static TakeDamageComponent Enemy(Transform parent)
         {
-            var enemy = Obj<TakeDamageComponent>(parent, name);
+            var enemy = Obj<TakeDamageComponent>(parent, "Enemy");
             Trigger(enemy.gameObject);
             return enemy;
         }

@@ -139,7 +139,6 @@ namespace Host
             var popup = Ui<T>(parent, name);
             var target = Ui(popup.transform, "screen", typeof(Image)).Inactive();
             popup.Target = target;
-            popup.IsCancelable = true;
             screen = target.transform;
             if (title != null)
             {
@@ -175,20 +174,18 @@ namespace Host
             return EngineHost.CreatePrefab(name, components);
         }
 
-        public static Collider Trigger(GameObject go, float radius = 0.5f)
+        public static void Trigger(GameObject go, float radius = 0.5f)
         {
             var collider = go.AddComponent<SphereCollider>();
             collider.radius = radius;
             collider.isTrigger = true;
-            return collider;
         }
 
-        public static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
+        public static void Box(GameObject go, Vector3 size, bool trigger)
         {
             var collider = go.AddComponent<BoxCollider>();
             collider.size = size;
             collider.isTrigger = trigger;
-            return collider;
         }
     }
 }

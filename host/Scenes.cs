@@ -8,8 +8,6 @@ namespace Host
 {
     public static class Scenes
     {
-        public static readonly string[] Maps = { "map_01", "map_02", "map_03" };
-
         public static void RegisterAll()
         {
             EngineHost.SetLayerName(FloorLayer, "Floor");
@@ -44,16 +42,14 @@ namespace Host
             Managers();
             var canvas = Ui(null, "Canvas").transform;
             var controller = Obj<MapSceneController>(null, "MapSceneController");
-            controller._isLoaded = false;
 
             var slider = Ui<MenuSlider>(canvas, "MenuSlider");
             slider.SpaceBetween = 100f;
-            slider.AnimationSpeed = 0.5f;
             slider.BackScale = new Vector3(0.8f, 0.8f, 1f);
             slider.OnEnd.AddListener(controller.UpdateUi);
             slider.NavLeft = Button(canvas, "NavLeft", slider.ShowPrev, "<");
             slider.NavRight = Button(canvas, "NavRight", slider.ShowNext, ">");
-            foreach (var map in Maps)
+            foreach (var map in new[] { "map_01", "map_02", "map_03" })
             {
                 MapItem(slider.transform, map, map == "map_01");
             }
@@ -78,9 +74,7 @@ namespace Host
             var debug = Ui<DebugText>(null, "DebugText");
             debug.TextView = Label(debug.transform, "Text", "");
             debug.IsEnabled = true;
-            var quality = Obj<QualityAdaption>(null, "QualityAdaption");
-            quality.TargetFps = 30f;
-            quality.MeasureSeconds = 2f;
+            Obj<QualityAdaption>(null, "QualityAdaption");
             Button(canvas, "StartGameBtn", controller.StartGame, "Start game");
             Button(canvas, "ResetQualityBtn", controller.ResetQuality, "Reset quality");
         }
@@ -96,10 +90,6 @@ namespace Host
             sounds.AudioBackground.loop = true;
             sounds.AudioUiSounds = Obj<AudioSource>(sounds.transform, "UiSounds");
             sounds.AudioSFX2 = Obj<AudioSource>(sounds.transform, "SFX2");
-            sounds.AudiSFXPitchFrom = 0.95f;
-            sounds.AudiSFXPitchTo = 1.05f;
-            sounds.AudiSFXVolumeFrom = 0.3f;
-            sounds.AudiSFXVolumeTo = 0.5f;
 
             Obj<FirebaseControllerDD>(null, "FirebaseControllerDD");
             Obj<AdController>(null, "AdController");
@@ -113,7 +103,6 @@ namespace Host
             var fonts = Obj<LocalizationFontController>(null, "LocalizationFontController");
             fonts.FontDefault = new Font("LatinFont");
             fonts.FontRu = new Font("CyrillicFont");
-            fonts.FontTest = null;
         }
 
         internal static void Dialogs(Transform canvas)
@@ -140,7 +129,7 @@ namespace Host
             return window;
         }
 
-        internal static GoogleGamesWindow GoogleGames(Transform canvas)
+        internal static void GoogleGames(Transform canvas)
         {
             var window = Popup<GoogleGamesWindow>(
                 canvas, "GoogleGamesWindow", out var screen, "Google Play Games", "title_google_games");
@@ -149,7 +138,6 @@ namespace Host
             Button(screen, "LeadLevelsBtn", window.ShowLeadLevels, "Levels");
             Button(screen, "LogoutBtn", () => window.Logout(true), "Log out");
             Button(screen, "CloseBtn", window.Close, "Close");
-            return window;
         }
 
         private static BetaMenuScreen BetaMenu(Transform canvas)
@@ -202,22 +190,21 @@ namespace Host
             return list;
         }
 
-        internal static TopPanelComponent TopPanel(Transform canvas)
+        internal static void TopPanel(Transform canvas)
         {
             var panel = Ui<TopPanelComponent>(canvas, "TopPanel");
-            panel.CoinsBtn = Button(panel.transform, "CoinsBtn", null, "0");
-            panel.CoinsText = Caption(panel.CoinsBtn);
-            panel.StarsBtn = Button(panel.transform, "StarsBtn", null, "0");
-            panel.StarsText = Caption(panel.StarsBtn);
+            panel.CoinsBtn = Button(panel.transform, "CoinsBtn");
+            panel.CoinsText = Label(panel.CoinsBtn.transform, "Text", "0");
+            panel.StarsBtn = Button(panel.transform, "StarsBtn");
+            panel.StarsText = Label(panel.StarsBtn.transform, "Text", "0");
             panel.TipsCoins = Ui<TipCounterComponent>(panel.transform, "TipsCoins");
             TipTemplate(panel.TipsCoins.transform);
             panel.TipsStars = Ui<TipCounterComponent>(panel.transform, "TipsStars");
             TipTemplate(panel.TipsStars.transform);
-            return panel;
         }
 
         // The store and the paths StoreScreenComponent reads under screen/Panel/Content/Tab01..03.
-        internal static StoreScreenComponent Store(Transform canvas)
+        internal static void Store(Transform canvas)
         {
             var store = Popup<StoreScreenComponent>(canvas, "Store", out var screen, "Store", "title_store");
             store.CurrentCoinsText = Label(screen, "CoinsText", "0");
@@ -234,13 +221,12 @@ namespace Host
             StoreItem(store.Tab01Content.transform, "SkillOwn", store.BuySKillOwn);
 
             store.Tab02Content = Ui(content, "Tab02").Inactive();
-            store.CurrentCoins2Text = Label(store.Tab02Content.transform, "CoinsText", "0");
+            var coins = store.Tab02Content.transform;
+            store.CurrentCoins2Text = Label(coins, "CoinsText", "0");
             for (int i = 1; i <= 3; i++)
             {
-                var id = $"coins_{i:00}";
-                var amount = ((CoinModel)IAPController.Products[i - 1]).Amount;
-                var caption = amount.ToString("#,##0");
-                Button(store.Tab02Content.transform, $"Coins{i:00}", () => store.BuyInMarket(id), caption);
+                var pack = (CoinModel)IAPController.Products[i - 1];
+                Button(coins, $"Coins{i:00}", () => store.BuyInMarket(pack.ShortId), pack.Amount.ToString("#,##0"));
             }
 
             store.Tab03Content = Ui(content, "Tab03").Inactive();
@@ -253,11 +239,8 @@ namespace Host
                 Label(costs, "CoinText", "0");
             }
 
-            var tip = Ui<TipV2>(screen, "TipV2");
-            tip.Offset = Vector3.zero;
-            TipTemplate(tip.transform).AddComponent<TipV2Screen>().Duration = 1f;
+            TipTemplate(Ui<TipV2>(screen, "TipV2").transform).AddComponent<TipV2Screen>();
             Button(screen, "CloseBtn", store.Close, "Close");
-            return store;
         }
 
         private static void StoreItem(Transform tab, string name, UnityAction buy)
@@ -266,11 +249,6 @@ namespace Host
             Button(item, "Button", buy, "0");
             Label(item, "CounterText", "0");
             Image(item, "Image", name);
-        }
-
-        internal static Text Caption(Button button)
-        {
-            return button.transform.Find("Text").GetComponent<Text>();
         }
     }
 }

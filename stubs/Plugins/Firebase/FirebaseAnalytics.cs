@@ -1,38 +1,34 @@
 // Stand-in for Firebase Analytics: events and user properties are printed, not sent.
 using System;
 using System.Globalization;
-using System.Linq;
 using UnityEngine;
 
 namespace Firebase.Analytics
 {
     public sealed class Parameter
     {
-        public Parameter(string name, string value)
+        private readonly string _text;
+
+        public Parameter(string name, string value) : this(name, (object)value)
         {
-            Name = name;
-            Value = value;
         }
 
-        public Parameter(string name, long value)
+        public Parameter(string name, long value) : this(name, (object)value)
         {
-            Name = name;
-            Value = value;
         }
 
-        public Parameter(string name, double value)
+        public Parameter(string name, double value) : this(name, (object)value)
         {
-            Name = name;
-            Value = value;
         }
 
-        public string Name { get; }
-
-        public object Value { get; }
+        private Parameter(string name, object value)
+        {
+            _text = name + "=" + Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
 
         public override string ToString()
         {
-            return Name + "=" + Convert.ToString(Value, CultureInfo.InvariantCulture);
+            return _text;
         }
     }
 
@@ -55,8 +51,7 @@ namespace Firebase.Analytics
 
         public static void LogEvent(string name, params Parameter[] parameters)
         {
-            string list = string.Join(", ", (parameters ?? new Parameter[0]).Select(p => p.ToString()));
-            Debug.Log("Firebase Analytics / event: " + name + " (" + list + ")");
+            Debug.Log("Firebase Analytics / event: " + name + " (" + string.Join(", ", (object[])parameters) + ")");
         }
 
         public static void SetUserProperty(string name, string property)

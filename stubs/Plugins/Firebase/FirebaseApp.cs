@@ -5,23 +5,16 @@ namespace Firebase
 {
     public enum DependencyStatus
     {
-        Available,
-        UnavailableMissing,
-        UnavailableOther
+        Available
     }
 
     public sealed class FirebaseApp
     {
-        private static FirebaseApp _defaultInstance;
-
-        public static FirebaseApp DefaultInstance
-        {
-            get { return _defaultInstance ?? (_defaultInstance = new FirebaseApp()); }
-        }
+        private static readonly FirebaseApp _defaultInstance = new FirebaseApp();
 
         public static FirebaseApp Create()
         {
-            return DefaultInstance;
+            return _defaultInstance;
         }
 
         // Nothing to install here, so the check completes at once.

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Firebase.RemoteConfig
@@ -47,7 +48,7 @@ namespace Firebase.RemoteConfig
             _text = text;
         }
 
-        public string StringValue => _text ?? "";
+        public string StringValue => _text;
 
         public long LongValue
         {
@@ -90,15 +91,7 @@ namespace Firebase.RemoteConfig
         // Replaces all defaults, so calling it again also resets the values between runs.
         public static void SetDefaults(IDictionary<string, object> defaults)
         {
-            var copy = new Dictionary<string, string>();
-            if (defaults != null)
-            {
-                foreach (KeyValuePair<string, object> pair in defaults)
-                {
-                    copy[pair.Key] = ToText(pair.Value);
-                }
-            }
-            _defaults = copy;
+            _defaults = defaults.ToDictionary(pair => pair.Key, pair => ToText(pair.Value));
         }
 
         public static Task FetchAsync(TimeSpan cacheExpiration)
@@ -115,7 +108,7 @@ namespace Firebase.RemoteConfig
 
         public static ConfigValue GetValue(string key)
         {
-            return new ConfigValue(key != null && _defaults.TryGetValue(key, out string text) ? text : "");
+            return new ConfigValue(_defaults.TryGetValue(key, out string text) ? text : "");
         }
 
         private static string ToText(object value)

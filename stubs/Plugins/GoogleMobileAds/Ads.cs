@@ -1,43 +1,34 @@
 // Stand-in for Google Mobile Ads: ads that show nothing; loading and showing only raise the ad events.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        public static string AppId { get; private set; }
-
         public static void Initialize(string appId)
         {
-            AppId = appId;
             Debug.Log("MobileAds / initialized: " + appId);
         }
     }
 
+    // Holds nothing: no ad is really requested, so test devices do not matter.
     public sealed class AdRequest
     {
-        private AdRequest(List<string> testDevices)
+        private AdRequest()
         {
-            TestDevices = testDevices.AsReadOnly();
         }
-
-        public IReadOnlyList<string> TestDevices { get; }
 
         public sealed class Builder
         {
-            private readonly List<string> _testDevices = new List<string>();
-
             public Builder AddTestDevice(string deviceId)
             {
-                _testDevices.Add(deviceId);
                 return this;
             }
 
             public AdRequest Build()
             {
-                return new AdRequest(new List<string>(_testDevices));
+                return new AdRequest();
             }
         }
     }
@@ -104,7 +95,6 @@ namespace GoogleMobileAds.Api
     {
         private readonly string _adUnitId;
         private bool _loaded;
-        private bool _destroyed;
 
         public InterstitialAd(string adUnitId)
         {
@@ -118,10 +108,6 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (_destroyed)
-            {
-                return;
-            }
             _loaded = request != null && !string.IsNullOrEmpty(_adUnitId);
             if (_loaded)
             {
@@ -135,12 +121,12 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded()
         {
-            return _loaded && !_destroyed;
+            return _loaded;
         }
 
         public void Show()
         {
-            if (!IsLoaded())
+            if (!_loaded)
             {
                 return;
             }
@@ -151,7 +137,6 @@ namespace GoogleMobileAds.Api
 
         public void Destroy()
         {
-            _destroyed = true;
             _loaded = false;
         }
     }

@@ -1,30 +1,23 @@
 // Stand-in for Google Play Games: the client configuration and the achievement record.
 namespace GooglePlayGames.BasicApi
 {
+    // Holds nothing: there are no saved games here, so no option changes anything.
     public sealed class PlayGamesClientConfiguration
     {
-        public static readonly PlayGamesClientConfiguration DefaultConfiguration = new Builder().Build();
-
-        private PlayGamesClientConfiguration(bool savedGames)
+        private PlayGamesClientConfiguration()
         {
-            EnableSavedGames = savedGames;
         }
-
-        public bool EnableSavedGames { get; }
 
         public sealed class Builder
         {
-            private bool _savedGames;
-
             public Builder EnableSavedGames()
             {
-                _savedGames = true;
                 return this;
             }
 
             public PlayGamesClientConfiguration Build()
             {
-                return new PlayGamesClientConfiguration(_savedGames);
+                return new PlayGamesClientConfiguration();
             }
         }
     }

@@ -18,32 +18,20 @@ namespace GooglePlayGames
         private readonly Dictionary<string, Achievement> _achievements = new Dictionary<string, Achievement>();
         private readonly Dictionary<string, long> _bestScores = new Dictionary<string, long>();
 
-        private PlayGamesPlatform(PlayGamesClientConfiguration configuration)
-        {
-            Configuration = configuration;
-        }
-
         public static bool DebugLogEnabled { get; set; }
-
-        public static PlayGamesPlatform Instance
-        {
-            get { return _instance ?? (_instance = new PlayGamesPlatform(PlayGamesClientConfiguration.DefaultConfiguration)); }
-        }
-
-        public PlayGamesClientConfiguration Configuration { get; }
 
         public ILocalUser localUser => _localUser;
 
         // Starts a fresh session: signed out, nothing kept.
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            _instance = new PlayGamesPlatform(configuration ?? PlayGamesClientConfiguration.DefaultConfiguration);
+            _instance = new PlayGamesPlatform();
         }
 
         public static PlayGamesPlatform Activate()
         {
-            Social.Active = Instance;
-            return Instance;
+            Social.Active = _instance ?? (_instance = new PlayGamesPlatform());
+            return _instance;
         }
 
         public bool IsAuthenticated()
@@ -67,7 +55,7 @@ namespace GooglePlayGames
 
         public void UnlockAchievement(string achievementId, Action<bool> callback)
         {
-            bool ok = IsAuthenticated() && !string.IsNullOrEmpty(achievementId);
+            bool ok = IsAuthenticated();
             if (ok)
             {
                 Keep(achievementId).IsUnlocked = true;
@@ -79,7 +67,7 @@ namespace GooglePlayGames
         // The step totals live on the Play Games server, so here steps only add up; unlocking is UnlockAchievement's job.
         public void IncrementAchievement(string achievementId, int steps, Action<bool> callback)
         {
-            bool ok = IsAuthenticated() && !string.IsNullOrEmpty(achievementId) && steps > 0;
+            bool ok = IsAuthenticated() && steps > 0;
             if (ok)
             {
                 Achievement achievement = Keep(achievementId);
@@ -92,7 +80,7 @@ namespace GooglePlayGames
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            bool ok = IsAuthenticated() && !string.IsNullOrEmpty(board);
+            bool ok = IsAuthenticated();
             if (ok && (!_bestScores.TryGetValue(board, out long best) || score > best))
             {
                 _bestScores[board] = score;
@@ -153,15 +141,12 @@ namespace GooglePlayGames
         {
             public bool authenticated { get; private set; }
 
-            public string userName => authenticated ? "Local Player" : "";
-
-            public string id => authenticated ? "local_player" : "0";
-
             public void Authenticate(Action<bool, string> callback)
             {
                 authenticated = !SignInFails;
-                Trace(authenticated ? "signed in as " + userName : "sign-in failed");
-                callback?.Invoke(authenticated, authenticated ? "signed in as " + userName : "sign-in failed");
+                string message = authenticated ? "signed in as Local Player" : "sign-in failed";
+                Trace(message);
+                callback?.Invoke(authenticated, message);
             }
 
             public void SignOut()

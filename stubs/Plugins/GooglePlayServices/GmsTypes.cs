@@ -5,12 +5,6 @@ namespace Com.Google.Android.Gms.Common.Api
 {
     public sealed class Status
     {
-        public Status(int statusCode)
-        {
-            StatusCode = statusCode;
-        }
-
-        public int StatusCode { get; }
     }
 
     public abstract class PendingResult<R> where R : Result
@@ -28,25 +22,11 @@ namespace Com.Google.Android.Gms.Games.Stats
     {
     }
 
-    public sealed class Stats_LoadPlayerStatsResultObject : Stats_LoadPlayerStatsResult
+    // Nothing here loads player stats, so no result is ever made.
+    public abstract class Stats_LoadPlayerStatsResultObject : Stats_LoadPlayerStatsResult
     {
-        private readonly Status _status;
-        private readonly PlayerStats _playerStats;
+        public abstract Status getStatus();
 
-        public Stats_LoadPlayerStatsResultObject(Status status, PlayerStats playerStats)
-        {
-            _status = status;
-            _playerStats = playerStats;
-        }
-
-        public Status getStatus()
-        {
-            return _status;
-        }
-
-        public PlayerStats getPlayerStats()
-        {
-            return _playerStats;
-        }
+        public abstract PlayerStats getPlayerStats();
     }
 }

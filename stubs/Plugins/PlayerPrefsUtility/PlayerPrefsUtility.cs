@@ -6,7 +6,7 @@ public static class PlayerPrefsUtility
     // Nothing to migrate: plain values are already what this stand-in reads.
     public static bool EnableMigrateFromDecripted { get; set; }
 
-    public static int GetEncryptedInt(string key, int defaultValue = 0)
+    public static int GetEncryptedInt(string key, int defaultValue)
     {
         return PlayerPrefs.GetInt(key, defaultValue);
     }
@@ -16,7 +16,7 @@ public static class PlayerPrefsUtility
         PlayerPrefs.SetInt(key, value);
     }
 
-    public static string GetEncryptedString(string key, string defaultValue = "")
+    public static string GetEncryptedString(string key, string defaultValue)
     {
         return PlayerPrefs.GetString(key, defaultValue);
     }

@@ -57,10 +57,6 @@ public class iTween : MonoBehaviour
 
     public static Hashtable Hash(params object[] args)
     {
-        if (args.Length % 2 != 0)
-        {
-            throw new ArgumentException("iTween.Hash needs key/value pairs");
-        }
         var table = new Hashtable(args.Length / 2);
         for (int i = 0; i < args.Length; i += 2)
         {
@@ -134,7 +130,6 @@ public class iTween : MonoBehaviour
         {
             throw new ArgumentNullException(nameof(target));
         }
-        args = args ?? new Hashtable();
         iTween runner = target.GetComponent<iTween>();
         if (runner == null)
         {
@@ -146,10 +141,10 @@ public class iTween : MonoBehaviour
             Mode = mode,
             Args = args,
             Delay = ReadFloat(args, "delay", 0f),
-            Unscaled = ReadBool(args, "ignoretimescale"),
-            Local = ReadBool(args, "islocal"),
-            Loop = args["looptype"] != null && args["looptype"].ToString() == "loop",
-            Ease = ReadEase(args["easetype"]),
+            Unscaled = args["ignoretimescale"] is true,
+            Local = args["islocal"] is true,
+            Loop = args["looptype"] as string == "loop",
+            Ease = args["easetype"] is EaseType ease ? ease : DefaultEase,
             OnComplete = args["oncomplete"] as string
         };
         runner._tweens.Add(tween);
@@ -328,21 +323,6 @@ public class iTween : MonoBehaviour
     {
         object value = args[key];
         return value == null ? fallback : Convert.ToSingle(value, CultureInfo.InvariantCulture);
-    }
-
-    private static bool ReadBool(Hashtable args, string key)
-    {
-        object value = args[key];
-        return value != null && Convert.ToBoolean(value, CultureInfo.InvariantCulture);
-    }
-
-    private static EaseType ReadEase(object value)
-    {
-        if (value is EaseType ease)
-        {
-            return ease;
-        }
-        return value != null && Enum.TryParse(value.ToString(), true, out EaseType named) ? named : DefaultEase;
     }
 
     private static float Evaluate(EaseType ease, float t)

@@ -17,33 +17,21 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        private static string _gameId;
-
+        // No ad network here, so there is nothing to set up.
         public static void Initialize(string gameId)
         {
-            _gameId = gameId;
         }
 
         // The result is Finished unless env var UNITY_ADS_RESULT names another ShowResult.
         public static void Show(string placementId, ShowOptions options)
         {
-            var result = ShowResult.Finished;
-            var setting = Environment.GetEnvironmentVariable("UNITY_ADS_RESULT");
-            if (!string.IsNullOrEmpty(setting) && Enum.TryParse(setting, true, out ShowResult parsed))
+            if (!Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_ADS_RESULT"), true, out ShowResult result))
             {
-                result = parsed;
+                result = ShowResult.Finished;
             }
 
-            Debug.Log(string.Format("Advertisement: '{0}' (game {1}) shown as nothing, result {2}", placementId, _gameId, result));
-            if (options != null && options.resultCallback != null)
-            {
-                options.resultCallback(result);
-            }
-        }
-
-        internal static void Reset()
-        {
-            _gameId = null;
+            Debug.Log(string.Format("Advertisement: '{0}' shown as nothing, result {1}", placementId, result));
+            options?.resultCallback?.Invoke(result);
         }
     }
 }

@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine: animator parameters, state machine behaviours and position constraints (nothing is animated).
-using System;
 using System.Collections.Generic;
-using UnityEngine.Animations;
 
 namespace UnityEngine
 {
@@ -12,25 +10,20 @@ namespace UnityEngine
             this.length = length;
         }
 
-        public float length { get; private set; }
+        public float length { get; }
     }
 
     // Holds parameter values only; there is no state machine, so triggers stay set.
     public class Animator : Behaviour
     {
-        // Stand-in setting: the length of the current state, in seconds.
-        public float CurrentStateLength = 1f;
+        // There are no clips: every state lasts one second.
+        private const float StateLength = 1f;
 
         private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value)
         {
             _bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return _bools.TryGetValue(name, out bool value) && value;
         }
 
         public void SetTrigger(string name)
@@ -40,7 +33,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(CurrentStateLength);
+            return new AnimatorStateInfo(StateLength);
         }
     }
 
@@ -58,23 +51,12 @@ namespace UnityEngine
 
 namespace UnityEngine.Animations
 {
-    [Serializable]
+    // An engine value: Instantiate copies it whole.
     public struct ConstraintSource
     {
-        [SerializeField] private Transform _sourceTransform;
-        [SerializeField] private float _weight;
+        public Transform sourceTransform { get; set; }
 
-        public Transform sourceTransform
-        {
-            get { return _sourceTransform; }
-            set { _sourceTransform = value; }
-        }
-
-        public float weight
-        {
-            get { return _weight; }
-            set { _weight = value; }
-        }
+        public float weight { get; set; }
     }
 
     // Moves its transform to the weighted average of its sources' positions each frame.
@@ -82,10 +64,9 @@ namespace UnityEngine.Animations
     {
         [SerializeField] private List<ConstraintSource> _sources = new List<ConstraintSource>();
 
-        public int AddSource(ConstraintSource source)
+        public void AddSource(ConstraintSource source)
         {
             _sources.Add(source);
-            return _sources.Count - 1;
         }
 
         internal override void EngineUpdate()

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: puts the service stand-ins (quality, billing, social, ads) back to their start state.
-using UnityEngine.Advertisements;
+// Stand-in for the Unity engine: puts the service stand-ins (quality, billing, social) back to their start state.
 using UnityEngine.Purchasing;
 
 namespace UnityEngine
@@ -11,7 +10,6 @@ namespace UnityEngine
             QualitySettings.Reset();
             UnityPurchasing.TestPurchasesSucceed = false;
             Social.Active = null;
-            Advertisement.Reset();
         }
     }
 }

@@ -5,10 +5,6 @@ namespace UnityEngine
 {
     public class Font : Object
     {
-        public Font()
-        {
-        }
-
         public Font(string name)
         {
             this.name = name;
@@ -19,13 +15,7 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
-
-        public int width { get; private set; }
-
-        public int height { get; private set; }
     }
 
     public class Sprite : Object
@@ -34,13 +24,11 @@ namespace UnityEngine
         {
         }
 
-        public Texture2D texture { get; private set; }
-
         public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { rect = rect, name = texture.name };
         }
     }
 

@@ -6,34 +6,22 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        NoProductsAvailable
     }
 
     public interface IPurchasingModule
@@ -76,22 +64,23 @@ namespace UnityEngine.Purchasing
         }
     }
 
+    // The store id is the product id: no store-specific ids are configured.
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
 
-        public string id { get; private set; }
+        public string id { get; }
 
-        public string storeSpecificId { get; private set; }
-
-        public ProductType type { get; private set; }
+        public string storeSpecificId
+        {
+            get { return id; }
+        }
     }
 
+    // Every configured product can be bought.
     public class Product
     {
         internal Product(ProductDefinition definition)
@@ -99,7 +88,7 @@ namespace UnityEngine.Purchasing
             this.definition = definition;
         }
 
-        public ProductDefinition definition { get; private set; }
+        public ProductDefinition definition { get; }
 
         public bool availableToPurchase
         {
@@ -111,14 +100,9 @@ namespace UnityEngine.Purchasing
     {
         private readonly List<Product> _products;
 
-        internal ProductCollection(IEnumerable<Product> products)
+        internal ProductCollection(List<Product> products)
         {
-            _products = products.ToList();
-        }
-
-        internal bool Contains(Product product)
-        {
-            return _products.Contains(product);
+            _products = products;
         }
 
         public Product WithID(string id)
@@ -134,23 +118,18 @@ namespace UnityEngine.Purchasing
             this.purchasedProduct = purchasedProduct;
         }
 
-        public Product purchasedProduct { get; private set; }
+        public Product purchasedProduct { get; }
     }
 
     public class ConfigurationBuilder
     {
-        private readonly List<ProductDefinition> _products = new List<ProductDefinition>();
-
         private ConfigurationBuilder()
         {
         }
 
-        internal IEnumerable<ProductDefinition> Definitions
-        {
-            get { return _products; }
-        }
+        internal List<ProductDefinition> Definitions { get; } = new List<ProductDefinition>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(IPurchasingModule module)
         {
             return new ConfigurationBuilder();
         }
@@ -158,8 +137,8 @@ namespace UnityEngine.Purchasing
         // A second product with the same id replaces the first.
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            _products.RemoveAll(x => x.id == id);
-            _products.Add(new ProductDefinition(id, id, type));
+            Definitions.RemoveAll(x => x.id == id);
+            Definitions.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -195,15 +174,11 @@ namespace UnityEngine.Purchasing
                 this.products = products;
             }
 
-            public ProductCollection products { get; private set; }
+            public ProductCollection products { get; }
 
             public void InitiatePurchase(Product product)
             {
-                if (product == null || !products.Contains(product))
-                {
-                    _listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                }
-                else if (TestPurchasesSucceed)
+                if (TestPurchasesSucceed)
                 {
                     _listener.ProcessPurchase(new PurchaseEventArgs(product));
                 }

@@ -6,7 +6,6 @@ namespace UnityEngine
     public enum ParticleSystemSimulationSpace
     {
         Local,
-        World,
         Custom
     }
 
@@ -32,67 +31,24 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        [SerializeField] private Color _color = Color.white;
-        [SerializeField] private Vector2 _mainTextureScale = Vector2.one;
-        [SerializeField] private Vector2 _mainTextureOffset = Vector2.zero;
-
-        public Material(Material source)
-        {
-            name = source.name;
-            _color = source._color;
-            _mainTextureScale = source._mainTextureScale;
-            _mainTextureOffset = source._mainTextureOffset;
-        }
-
         internal Material(string name)
         {
             this.name = name;
         }
 
-        public Color color
-        {
-            get { return _color; }
-            set { _color = value; }
-        }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
 
-        public Vector2 mainTextureScale
-        {
-            get { return _mainTextureScale; }
-            set { _mainTextureScale = value; }
-        }
-
-        public Vector2 mainTextureOffset
-        {
-            get { return _mainTextureOffset; }
-            set { _mainTextureOffset = value; }
-        }
+        public Vector2 mainTextureOffset { get; set; }
     }
 
     public class Renderer : Component
     {
-        [SerializeField] private Material _sharedMaterial;
         private Material _material;
 
-        // Like the engine: the first read makes this renderer its own copy of the shared material.
+        // Like the engine: the first read gives this renderer its own material.
         public Material material
         {
-            get
-            {
-                if (_material == null)
-                {
-                    _material = _sharedMaterial != null
-                        ? new Material(_sharedMaterial) { name = _sharedMaterial.name + " (Instance)" }
-                        : new Material("Default-Material (Instance)");
-                    _sharedMaterial = _material;
-                }
-
-                return _material;
-            }
-            set
-            {
-                _material = value;
-                _sharedMaterial = value;
-            }
+            get { return _material ?? (_material = new Material("Default-Material (Instance)")); }
         }
 
         // A unit mesh: centred on the transform, sized by its world scale.
@@ -104,10 +60,6 @@ namespace UnityEngine
                 return new Bounds(transform.position, new Vector3(Math.Abs(scale.x), Math.Abs(scale.y), Math.Abs(scale.z)));
             }
         }
-    }
-
-    public class MeshRenderer : Renderer
-    {
     }
 
     public class ParticleSystem : Component
@@ -126,25 +78,23 @@ namespace UnityEngine
             get { return new MainModule(this); }
         }
 
-        public void Play(bool withChildren = true)
+        // Like the engine's default, both reach the child systems too.
+        public void Play()
         {
-            foreach (var system in Affected(withChildren))
-            {
-                system._isPlaying = true;
-            }
+            SetPlaying(true);
         }
 
-        public void Stop(bool withChildren = true)
+        public void Stop()
         {
-            foreach (var system in Affected(withChildren))
-            {
-                system._isPlaying = false;
-            }
+            SetPlaying(false);
         }
 
-        private ParticleSystem[] Affected(bool withChildren)
+        private void SetPlaying(bool playing)
         {
-            return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+            foreach (var system in GetComponentsInChildren<ParticleSystem>(true))
+            {
+                system._isPlaying = playing;
+            }
         }
 
         // A view over the system: its setters write straight into the system.
@@ -178,7 +128,7 @@ namespace UnityEngine
 
         public static string[] names
         {
-            get { return (string[])_names.Clone(); }
+            get { return _names; }
         }
 
         public static int GetQualityLevel()
@@ -186,7 +136,7 @@ namespace UnityEngine
             return _level;
         }
 
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
             _level = Math.Clamp(index, 0, _names.Length - 1);
         }

@@ -6,12 +6,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
-
-        string userName { get; }
-
-        string id { get; }
-
         void Authenticate(Action<bool, string> callback);
     }
 
@@ -29,7 +23,7 @@ namespace UnityEngine
 
         public static ILocalUser localUser
         {
-            get { return Active == null ? null : Active.localUser; }
+            get { return Active?.localUser; }
         }
     }
 }

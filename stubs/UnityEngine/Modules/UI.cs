@@ -3,45 +3,13 @@ using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
-namespace UnityEngine
-{
-    [Serializable]
-    public class RectOffset
-    {
-        [SerializeField] private int _left;
-        [SerializeField] private int _right;
-        [SerializeField] private int _top;
-        [SerializeField] private int _bottom;
-
-        public RectOffset()
-        {
-        }
-
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            _left = left;
-            _right = right;
-            _top = top;
-            _bottom = bottom;
-        }
-
-        public int left { get { return _left; } set { _left = value; } }
-
-        public int right { get { return _right; } set { _right = value; } }
-
-        public int top { get { return _top; } set { _top = value; } }
-
-        public int bottom { get { return _bottom; } set { _bottom = value; } }
-    }
-}
-
 namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
         [SerializeField] private Color _color = Color.white;
 
-        public virtual Color color
+        public Color color
         {
             get { return _color; }
             set { _color = value; }
@@ -50,15 +18,14 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        // Typical ascent plus descent of a UI font, as a share of the font size.
-        private const float LineHeightFactor = 1.15f;
-        // Typical average glyph width, as a share of the font size.
-        private const float CharWidthFactor = 0.5f;
+        // The engine's default font size; a line is ascent plus descent (1.15 of it) high, an
+        // average glyph half of it wide.
+        private const float FontSize = 14f;
+        private const float LineHeight = FontSize * 1.15f;
+        private const float CharWidth = FontSize * 0.5f;
 
         [SerializeField] private string _text = "";
         [SerializeField] private Font _font;
-        [SerializeField] private int _fontSize = 14;
-        [SerializeField] private float _lineSpacing = 1f;
 
         public string text
         {
@@ -70,18 +37,6 @@ namespace UnityEngine.UI
         {
             get { return _font; }
             set { _font = value; }
-        }
-
-        public int fontSize
-        {
-            get { return _fontSize; }
-            set { _fontSize = value; }
-        }
-
-        public float lineSpacing
-        {
-            get { return _lineSpacing; }
-            set { _lineSpacing = value; }
         }
 
         // Estimate: lines (explicit breaks, plus wrapping when the rect has a width) times line height.
@@ -96,14 +51,14 @@ namespace UnityEngine.UI
 
                 var rectTransform = transform as RectTransform;
                 var width = rectTransform != null ? rectTransform.rect.width : 0f;
-                var charsPerLine = width > 0f ? Math.Max(1, (int)(width / (_fontSize * CharWidthFactor))) : int.MaxValue;
+                var charsPerLine = width > 0f ? Math.Max(1, (int)(width / CharWidth)) : int.MaxValue;
                 var lines = 0;
                 foreach (var line in _text.Split('\n'))
                 {
-                    lines += Math.Max(1, (line.Length + charsPerLine - 1) / charsPerLine);
+                    lines += Math.Max(1, (line.Length - 1) / charsPerLine + 1);
                 }
 
-                return lines * _fontSize * LineHeightFactor * _lineSpacing;
+                return lines * LineHeight;
             }
         }
     }
@@ -142,20 +97,14 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        private ButtonClickedEvent _onClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get { return _onClick; }
-            set { _onClick = value; }
-        }
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
         // A click reaches the listeners only on an active, enabled, interactable button.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (CanBeUsed)
             {
-                _onClick.Invoke();
+                onClick.Invoke();
             }
         }
 
@@ -240,34 +189,31 @@ namespace UnityEngine.UI
 
     public abstract class LayoutGroup : MonoBehaviour
     {
-        [SerializeField] private RectOffset _padding = new RectOffset();
+        public abstract float preferredHeight { get; }
+    }
 
-        public RectOffset padding
-        {
-            get { return _padding; }
-            set { _padding = value; }
-        }
-
-        // Estimate: the padding plus the tallest active child.
-        public virtual float preferredHeight
+    public class VerticalLayoutGroup : LayoutGroup
+    {
+        // Estimate: the active children stacked, no padding or spacing.
+        public override float preferredHeight
         {
             get
             {
-                var tallest = 0f;
+                var total = 0f;
                 foreach (Transform child in transform)
                 {
                     if (child.gameObject.activeSelf)
                     {
-                        tallest = Math.Max(tallest, PreferredHeightOf(child));
+                        total += PreferredHeightOf(child);
                     }
                 }
 
-                return _padding.top + _padding.bottom + tallest;
+                return total;
             }
         }
 
         // A child's text, image or layout group estimate; a child with none of them (or all zero) counts its rect height.
-        internal static float PreferredHeightOf(Transform child)
+        private static float PreferredHeightOf(Transform child)
         {
             var height = 0f;
             var text = child.GetComponent<Text>();
@@ -295,40 +241,6 @@ namespace UnityEngine.UI
             }
 
             return height;
-        }
-    }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        [SerializeField] private float _spacing;
-
-        public float spacing
-        {
-            get { return _spacing; }
-            set { _spacing = value; }
-        }
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-        // Children stack: the padding, every active child and the spacing between them.
-        public override float preferredHeight
-        {
-            get
-            {
-                var total = 0f;
-                var count = 0;
-                foreach (Transform child in transform)
-                {
-                    if (child.gameObject.activeSelf)
-                    {
-                        total += PreferredHeightOf(child);
-                        count++;
-                    }
-                }
-
-                return padding.top + padding.bottom + total + spacing * Math.Max(0, count - 1);
-            }
         }
     }
 }

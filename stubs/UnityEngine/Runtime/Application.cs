@@ -8,8 +8,7 @@ namespace UnityEngine
     public enum SystemLanguage
     {
         English = 10,
-        Russian = 30,
-        Unknown = 42
+        Russian = 30
     }
 
     public static class Application
@@ -40,8 +39,6 @@ namespace UnityEngine
         }
 
         public string text { get; }
-
-        public override string ToString() => text;
     }
 
     public static class Resources
@@ -49,10 +46,6 @@ namespace UnityEngine
         // The file Resources/<path>.* beside the running assembly, or null.
         public static T Load<T>(string path) where T : Object
         {
-            if (!typeof(T).IsAssignableFrom(typeof(TextAsset)))
-            {
-                return null;
-            }
             string full = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('/', Path.DirectorySeparatorChar));
             string directory = Path.GetDirectoryName(full);
             string fileName = Path.GetFileName(full);
@@ -87,21 +80,19 @@ namespace UnityEngine
             Console.Out.WriteLine("Error: " + exception);
         }
 
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f)
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
         {
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f)
+        public static void DrawLine(Vector3 start, Vector3 end, Color color)
         {
         }
 
-        private static string Format(object message) => message == null ? "Null" : message.ToString();
+        private static string Format(object message) => message?.ToString() ?? "Null";
     }
 
     public static class Screen
     {
-        public static int width => 1080;
-
         public static int height => 1920;
     }
 

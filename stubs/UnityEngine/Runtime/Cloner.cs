@@ -18,18 +18,8 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position,
             Quaternion? rotation)
         {
-            if (Object.IsNull(original))
-            {
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            }
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, original.GetType(), typeof(Object), new Dictionary<Object, Object>(), 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            // The scripts instantiate GameObjects and Transforms.
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             EngineHost.BeginBuild();
             GameObject root = null;
@@ -59,7 +49,7 @@ namespace UnityEngine
                 {
                     if (pair.Key is Component from && !(from is Transform))
                     {
-                        CopyFields(from, pair.Value, from.GetType(), typeof(Component), map, 0);
+                        CopyFields(from, pair.Value, map, 0);
                     }
                 }
             }
@@ -85,9 +75,8 @@ namespace UnityEngine
             {
                 if (!(component is Transform) && !component.IsDestroyed)
                 {
-                    Component clone = (Component)Activator.CreateInstance(component.GetType(), true);
-                    copy.AddCopiedComponent(clone);
-                    EngineHost.CopiedComponentAdded(clone);
+                    var clone = (Component)Activator.CreateInstance(component.GetType(), true);
+                    copy.Attach(clone);
                     map[component] = clone;
                 }
             }
@@ -121,10 +110,10 @@ namespace UnityEngine
             }
         }
 
-        // Copies the serialized fields declared from type down to (not including) stopAt.
-        private static void CopyFields(object from, object to, Type type, Type stopAt, Dictionary<Object, Object> map, int depth)
+        // Copies the serialized fields (the engine's own bases declare none).
+        private static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
         {
-            for (Type t = type; t != null && t != stopAt && t != typeof(object); t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo field in SerializedFields(t))
                 {
@@ -135,26 +124,23 @@ namespace UnityEngine
 
         private static FieldInfo[] SerializedFields(Type type)
         {
-            lock (_fields)
+            if (!_fields.TryGetValue(type, out FieldInfo[] fields))
             {
-                if (!_fields.TryGetValue(type, out FieldInfo[] fields))
+                var list = new List<FieldInfo>();
+                foreach (FieldInfo field in type.GetFields(Declared))
                 {
-                    var list = new List<FieldInfo>();
-                    foreach (FieldInfo field in type.GetFields(Declared))
+                    bool marked = field.IsPublic
+                        ? !field.IsDefined(typeof(NonSerializedAttribute), false)
+                        : field.IsDefined(typeof(SerializeField), false);
+                    if (marked && !field.IsInitOnly && IsSerializable(field.FieldType))
                     {
-                        bool marked = field.IsPublic
-                            ? !field.IsDefined(typeof(NonSerializedAttribute), false)
-                            : field.IsDefined(typeof(SerializeField), false);
-                        if (marked && !field.IsInitOnly && IsSerializable(field.FieldType))
-                        {
-                            list.Add(field);
-                        }
+                        list.Add(field);
                     }
-                    fields = list.ToArray();
-                    _fields[type] = fields;
                 }
-                return fields;
+                fields = list.ToArray();
+                _fields[type] = fields;
             }
+            return fields;
         }
 
         private static bool IsSerializable(Type type)
@@ -222,7 +208,7 @@ namespace UnityEngine
             object copy = type.IsValueType || type.GetConstructor(Declared, Type.EmptyTypes) == null
                 ? RuntimeHelpers.GetUninitializedObject(type)
                 : Activator.CreateInstance(type, true);
-            CopyFields(value, copy, type, typeof(object), map, depth + 1);
+            CopyFields(value, copy, map, depth + 1);
             return copy;
         }
     }

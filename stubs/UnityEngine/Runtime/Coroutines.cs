@@ -5,32 +5,24 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Owner = owner;
-            Routine = routine;
-            MethodName = methodName;
             Stack.Push(routine);
         }
 
         internal MonoBehaviour Owner { get; }
-        internal IEnumerator Routine { get; }
-        internal string MethodName { get; }
         internal bool Done { get; set; }
         internal bool AtEndOfFrame { get; set; }
         internal int LastFrame { get; set; }
         internal Func<bool> Ready { get; set; }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         public WaitForSeconds(float seconds)
         {
@@ -40,7 +32,7 @@ namespace UnityEngine
         internal float Seconds { get; }
     }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
+    public sealed class WaitForSecondsRealtime
     {
         public WaitForSecondsRealtime(float time)
         {
@@ -50,31 +42,32 @@ namespace UnityEngine
         internal float Seconds { get; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
+    // Coroutines of an object stop when it is deactivated or destroyed (EngineHost calls Stop/Forget).
     internal sealed class CoroutineScheduler
     {
         private readonly List<Coroutine> _running = new List<Coroutine>();
         private readonly List<Invocation> _invokes = new List<Invocation>();
 
-        public Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        public Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (owner.IsDestroyed || !owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var coroutine = new Coroutine(owner, routine, methodName);
+            var coroutine = new Coroutine(owner, routine);
             _running.Add(coroutine);
             Advance(coroutine);
             return coroutine;
         }
 
-        public void Stop(MonoBehaviour owner, Predicate<Coroutine> match)
+        public void Stop(MonoBehaviour owner)
         {
-            foreach (Coroutine coroutine in _running.FindAll(c => c.Owner == (object)owner && match(c)))
+            foreach (Coroutine coroutine in _running.FindAll(c => c.Owner == (object)owner))
             {
                 Finish(coroutine);
             }
@@ -82,7 +75,7 @@ namespace UnityEngine
 
         public void Forget(MonoBehaviour owner)
         {
-            Stop(owner, c => true);
+            Stop(owner);
             _invokes.RemoveAll(i => i.Owner == (object)owner);
         }
 
@@ -97,19 +90,10 @@ namespace UnityEngine
             _invokes.Add(new Invocation(owner, methodName, Time.Clock + Math.Max(0f, delay)));
         }
 
-        public void CancelInvoke(MonoBehaviour owner, string methodName)
-        {
-            _invokes.RemoveAll(i => i.Owner == (object)owner && (methodName == null || i.MethodName == methodName));
-        }
-
         public void RunFrame()
         {
-            foreach (Invocation invocation in _invokes.ToArray())
+            foreach (Invocation invocation in _invokes.FindAll(i => i.Due <= Time.Clock + 1e-6))
             {
-                if (!_invokes.Contains(invocation) || invocation.Due > Time.Clock + 1e-6)
-                {
-                    continue;
-                }
                 _invokes.Remove(invocation);
                 if (!invocation.Owner.IsDestroyed)
                 {
@@ -122,15 +106,8 @@ namespace UnityEngine
             }
             foreach (Coroutine coroutine in _running.ToArray())
             {
-                if (coroutine.Done || coroutine.AtEndOfFrame || coroutine.LastFrame == Time.frameCount)
-                {
-                    continue;
-                }
-                if (coroutine.Owner.IsDestroyed || !coroutine.Owner.gameObject.activeInHierarchy)
-                {
-                    Finish(coroutine);
-                }
-                else if (coroutine.Ready == null || coroutine.Ready())
+                if (!coroutine.Done && !coroutine.AtEndOfFrame && coroutine.LastFrame != Time.frameCount
+                    && (coroutine.Ready == null || coroutine.Ready()))
                 {
                     Advance(coroutine);
                 }
@@ -144,10 +121,7 @@ namespace UnityEngine
                 if (coroutine.AtEndOfFrame && !coroutine.Done)
                 {
                     coroutine.AtEndOfFrame = false;
-                    if (!coroutine.Owner.IsDestroyed && coroutine.Owner.gameObject.activeInHierarchy)
-                    {
-                        Advance(coroutine);
-                    }
+                    Advance(coroutine);
                 }
             }
         }
@@ -195,6 +169,7 @@ namespace UnityEngine
             }
         }
 
+        // null and numbers wait one frame.
         private static void Wait(Coroutine coroutine, object instruction)
         {
             switch (instruction)
@@ -209,12 +184,6 @@ namespace UnityEngine
                     break;
                 case WaitForEndOfFrame _:
                     coroutine.AtEndOfFrame = true;
-                    break;
-                case Coroutine other:
-                    coroutine.Ready = () => other.Done;
-                    break;
-                case AsyncOperation operation:
-                    coroutine.Ready = () => operation.isDone;
                     break;
             }
         }

@@ -15,14 +15,12 @@ namespace UnityEngine
         private static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
         private static readonly List<Action> _actions = new List<Action>();
         private static readonly MainThreadScheduler _scheduler = new MainThreadScheduler();
+        private const float FrameStep = 0.02f;
         private static string _pendingScene;
-        private static AsyncOperation _pendingOperation;
         private static int _buildDepth;
         private static double _fixedAccumulator;
 
         internal static readonly CoroutineScheduler Coroutines = new CoroutineScheduler();
-
-        public static float FrameStep { get; set; } = 0.02f;
 
         public static bool QuitRequested { get; internal set; }
 
@@ -31,7 +29,7 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build)
         {
-            _scenes[name] = build ?? throw new ArgumentNullException(nameof(build));
+            _scenes[name] = build;
         }
 
         public static GameObject CreatePrefab(string name, params Type[] components)
@@ -107,37 +105,29 @@ namespace UnityEngine
             _scheduler.Clear();
             Coroutines.Clear();
             _pendingScene = null;
-            _pendingOperation = null;
             _fixedAccumulator = 0;
             SceneManager.SetActive("");
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Drop();
-            Random.InitState(Random.DefaultSeed);
-            Physics.gravity = Physics.DefaultGravity;
+            Random.Reset();
             QuitRequested = false;
             ResetServices();
         }
 
         static partial void ResetServices();
 
-        internal static bool HasScene(string name) => name != null && _scenes.ContainsKey(name);
+        internal static bool HasScene(string name) => _scenes.ContainsKey(name);
 
-        internal static void RequestScene(string name, AsyncOperation operation)
+        internal static void RequestScene(string name)
         {
             _pendingScene = name;
-            _pendingOperation = operation;
         }
 
         internal static void Register(GameObject go)
         {
             _objects.Add(go);
             _components.Add(go.transform);
-        }
-
-        internal static void TransformReplaced(Transform old, Transform replacement)
-        {
-            _components[_components.IndexOf(old)] = replacement;
         }
 
         internal static IEnumerable<GameObject> LiveObjects()
@@ -170,11 +160,6 @@ namespace UnityEngine
             {
                 Awaken(component);
             }
-        }
-
-        internal static void CopiedComponentAdded(Component component)
-        {
-            _components.Add(component);
         }
 
         internal static void BeginBuild()
@@ -213,6 +198,7 @@ namespace UnityEngine
             _destroys.Add((target, Time.Clock + Math.Max(0f, delay)));
         }
 
+        // The scripts destroy GameObjects and their own components (never a Transform or an asset).
         internal static void DestroyNow(Object target)
         {
             if (Object.IsNull(target) || target.Dying)
@@ -220,34 +206,22 @@ namespace UnityEngine
                 return;
             }
             target.Dying = true;
-            switch (target)
+            if (target is GameObject go)
             {
-                case GameObject go:
-                    DestroyTree(go);
-                    go.transform.DetachFromParent();
-                    break;
-                case Transform transform:
-                    target.Dying = false;
-                    Debug.LogError("Destroying the Transform component is not permitted: destroy the GameObject instead.");
-                    break;
-                case Component component:
-                    SendOnDestroy(component);
-                    component.gameObject.Components.Remove(component);
-                    Forget(component);
-                    break;
-                default:
-                    target.IsDestroyed = true;
-                    break;
+                DestroyTree(go);
+                go.transform.DetachFromParent();
+            }
+            else
+            {
+                var component = (Component)target;
+                SendOnDestroy(component);
+                component.gameObject.Components.Remove(component);
+                Forget(component);
             }
         }
 
         internal static void RunOnMainThread(Action body)
         {
-            if (TaskScheduler.Current == _scheduler)
-            {
-                body();
-                return;
-            }
             var task = new Task(body);
             task.Start(_scheduler);
             _scheduler.RunPending();
@@ -261,19 +235,13 @@ namespace UnityEngine
         {
             RunStarts();
             _fixedAccumulator += Time.deltaTime;
-            while (Time.timeScale > 0f && _fixedAccumulator >= Time.fixedDeltaTime - 1e-5)
+            while (_fixedAccumulator >= Time.fixedDeltaTime - 1e-5)
             {
                 _fixedAccumulator -= Time.fixedDeltaTime;
                 Time.InFixedStep = true;
-                try
-                {
-                    ForEachRunning(mb => Messages.Lifecycle(mb, "FixedUpdate"));
-                    Physics.Step(Time.fixedDeltaTime, _components.ToArray());
-                }
-                finally
-                {
-                    Time.InFixedStep = false;
-                }
+                ForEachRunning(mb => Messages.Lifecycle(mb, "FixedUpdate"));
+                Physics.Step(Time.fixedDeltaTime, _components.ToArray());
+                Time.InFixedStep = false;
             }
             Action[] actions = _actions.ToArray();
             _actions.Clear();
@@ -312,7 +280,7 @@ namespace UnityEngine
                         any = true;
                         if (Messages.Call(mb, "Start", null, out _) is System.Collections.IEnumerator routine)
                         {
-                            Coroutines.Start(mb, routine, null);
+                            Coroutines.Start(mb, routine);
                         }
                     }
                 }
@@ -337,21 +305,9 @@ namespace UnityEngine
         private static void RunDueDestroys()
         {
             double now = Time.Clock + 1e-6;
-            var due = new List<Object>();
-            _destroys.RemoveAll(entry =>
-            {
-                if (Object.IsNull(entry.Target))
-                {
-                    return true;
-                }
-                if (entry.Due <= now)
-                {
-                    due.Add(entry.Target);
-                    return true;
-                }
-                return false;
-            });
-            foreach (Object target in due)
+            var due = _destroys.FindAll(entry => entry.Due <= now);
+            _destroys.RemoveAll(entry => entry.Due <= now);
+            foreach ((Object target, double _) in due)
             {
                 DestroyNow(target);
             }
@@ -360,9 +316,7 @@ namespace UnityEngine
         private static void LoadPendingScene()
         {
             string name = _pendingScene;
-            AsyncOperation operation = _pendingOperation;
             _pendingScene = null;
-            _pendingOperation = null;
             foreach (GameObject go in _objects.ToArray())
             {
                 if (!go.IsDestroyed && go.transform.parent == null && !go.KeptOnLoad && !go.IsAssetRoot)
@@ -379,10 +333,6 @@ namespace UnityEngine
             finally
             {
                 EndBuild(_objects.FindAll(go => go.transform.parent == null));
-            }
-            if (operation != null)
-            {
-                operation.isDone = true;
             }
         }
 
@@ -426,7 +376,7 @@ namespace UnityEngine
             {
                 if (component is MonoBehaviour mb)
                 {
-                    Coroutines.Stop(mb, c => true);
+                    Coroutines.Stop(mb);
                 }
             }
             foreach (Transform child in transform.Children)

@@ -1,39 +1,27 @@
 // Stand-in for the Unity engine: GameObject (components, activation, tags, layers, messages).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
 {
+    // The scripts never require a receiver.
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
         DontRequireReceiver = 1
     }
 
     public sealed class GameObject : Object
     {
         internal readonly List<Component> Components = new List<Component>();
-        private Transform _transform;
-        private bool _activeSelf = true;
-        private string _tag = "Untagged";
-
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name)
-            : this(name, Array.Empty<Type>())
-        {
-        }
 
         public GameObject(string name, params Type[] components)
-            : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0, true)
+            : this(name, components.Contains(typeof(RectTransform)), true)
         {
             foreach (Type type in components)
             {
-                if (type != typeof(Transform) && type != typeof(RectTransform))
+                if (type != typeof(RectTransform))
                 {
                     AddComponent(type);
                 }
@@ -44,26 +32,24 @@ namespace UnityEngine
         internal GameObject(string name, bool rect, bool activeSelf)
         {
             this.name = name;
-            _activeSelf = activeSelf;
-            SetTransform(rect ? new RectTransform() : new Transform());
+            this.activeSelf = activeSelf;
+            transform = rect ? new RectTransform() : new Transform();
+            transform.gameObject = this;
+            Components.Add(transform);
             EngineHost.Register(this);
         }
 
-        public Transform transform => _transform;
+        public Transform transform { get; }
 
         public GameObject gameObject => this;
 
         public int layer { get; set; }
 
-        public string tag
-        {
-            get => _tag;
-            set => _tag = string.IsNullOrEmpty(value) ? "Untagged" : value;
-        }
+        public string tag { get; set; } = "Untagged";
 
-        public bool activeSelf => _activeSelf;
+        public bool activeSelf { get; private set; }
 
-        public bool activeInHierarchy => _activeSelf && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public bool active => activeInHierarchy;
 
@@ -72,18 +58,16 @@ namespace UnityEngine
 
         internal bool KeptOnLoad { get; set; }
 
-        internal bool IsAsset => _transform.root.gameObject.IsAssetRoot;
-
-        public bool CompareTag(string tag) => _tag == tag;
+        internal bool IsAsset => transform.root.gameObject.IsAssetRoot;
 
         public void SetActive(bool value)
         {
-            if (_activeSelf == value)
+            if (activeSelf == value)
             {
                 return;
             }
             bool wasActive = activeInHierarchy;
-            _activeSelf = value;
+            activeSelf = value;
             EngineHost.ActiveChanged(this, wasActive);
         }
 
@@ -91,32 +75,19 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            if (componentType == typeof(Transform) || componentType == typeof(RectTransform))
-            {
-                if (componentType == typeof(RectTransform) && !(_transform is RectTransform))
-                {
-                    ReplaceTransform(new RectTransform());
-                }
-                return _transform;
-            }
-            if (componentType.IsAbstract || !typeof(Component).IsAssignableFrom(componentType))
-            {
-                throw new ArgumentException($"Can't add component of type {componentType.Name}");
-            }
             foreach (RequireComponent require in componentType.GetCustomAttributes<RequireComponent>(true))
             {
                 foreach (Type needed in require.Types)
                 {
-                    if (needed != null && GetComponent(needed) == null)
+                    if (GetComponent(needed) == null)
                     {
                         AddComponent(needed);
                     }
                 }
             }
-            Component component = Component.Create(componentType, this);
+            var component = (Component)Activator.CreateInstance(componentType, true);
             Cloner.InitSerializedFields(component);
-            Components.Add(component);
-            EngineHost.ComponentAdded(component);
+            Attach(component);
             return component;
         }
 
@@ -134,33 +105,13 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var result = new List<T>();
-            CollectComponents(typeof(T), result);
-            return result.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false) =>
-            (T)(object)_transform.FindInChildren(typeof(T), includeInactive);
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = _transform; t != null; t = t.parent)
-            {
-                Component found = t.gameObject.GetComponent(typeof(T));
-                if (found != null)
-                {
-                    return (T)(object)found;
-                }
-            }
-            return default;
-        }
+            GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var result = new List<T>();
-            _transform.CollectInChildren(typeof(T), includeInactive, result);
+            transform.CollectInChildren(typeof(T), includeInactive, result);
             return result.ToArray();
         }
 
@@ -168,19 +119,15 @@ namespace UnityEngine
         // named "a" ("/a/b": "a" must be a root).
         public static GameObject Find(string name)
         {
-            if (string.IsNullOrEmpty(name))
-            {
-                return null;
-            }
             bool rootOnly = name.StartsWith("/");
             string[] parts = name.TrimStart('/').Split('/', 2);
             foreach (GameObject go in EngineHost.LiveObjects())
             {
-                if (!go.activeInHierarchy || go.name != parts[0] || (rootOnly && go._transform.parent != null))
+                if (!go.activeInHierarchy || go.name != parts[0] || (rootOnly && go.transform.parent != null))
                 {
                     continue;
                 }
-                Transform found = parts.Length == 1 ? go._transform : go._transform.Find(parts[1]);
+                Transform found = parts.Length == 1 ? go.transform : go.transform.Find(parts[1]);
                 if (found != null && found.gameObject.activeInHierarchy)
                 {
                     return found.gameObject;
@@ -194,20 +141,14 @@ namespace UnityEngine
             SendMessage(methodName, null, options);
         }
 
-        public void SendMessage(string methodName, object value = null,
-            SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool received = false;
             foreach (Component component in Components.ToArray())
             {
-                if (component is MonoBehaviour && !component.IsDestroyed)
+                if (component is MonoBehaviour mb && !mb.IsDestroyed)
                 {
-                    received |= Messages.Send(component, methodName, value);
+                    Messages.Call(mb, methodName, value, out _);
                 }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError($"SendMessage {methodName} has no receiver!");
             }
         }
 
@@ -222,28 +163,12 @@ namespace UnityEngine
             }
         }
 
-        internal void AddCopiedComponent(Component component)
+        // A new or copied component joins this object (Awake runs unless a build is under way).
+        internal void Attach(Component component)
         {
-            component.Attach(this);
+            component.gameObject = this;
             Components.Add(component);
-        }
-
-        internal void ReplaceTransform(Transform replacement)
-        {
-            Transform old = _transform;
-            replacement.CopyLocalValues(old);
-            replacement.TakeHierarchyFrom(old);
-            Components.Remove(old);
-            old.IsDestroyed = true;
-            SetTransform(replacement);
-            EngineHost.TransformReplaced(old, replacement);
-        }
-
-        private void SetTransform(Transform transform)
-        {
-            transform.Attach(this);
-            _transform = transform;
-            Components.Insert(0, transform);
+            EngineHost.ComponentAdded(component);
         }
     }
 }

@@ -6,27 +6,19 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public enum TouchPhase
     {
-        Began = 0,
         Moved = 1,
-        Stationary = 2,
         Ended = 3,
         Canceled = 4
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -36,9 +28,8 @@ namespace UnityEngine
         private static HashSet<KeyCode> _nextKeys = new HashSet<KeyCode>();
         private static HashSet<KeyCode> _keys = new HashSet<KeyCode>();
         private static Touch[] _nextTouches = Array.Empty<Touch>();
-        private static Touch[] _touches = Array.Empty<Touch>();
 
-        public static Touch[] touches => (Touch[])_touches.Clone();
+        public static Touch[] touches { get; private set; } = Array.Empty<Touch>();
 
         public static bool GetKeyDown(KeyCode key) => _keys.Contains(key);
 
@@ -56,14 +47,14 @@ namespace UnityEngine
 
         internal static void SetTouches(Touch[] touches)
         {
-            _nextTouches = (Touch[])(touches ?? Array.Empty<Touch>()).Clone();
+            _nextTouches = touches;
         }
 
         internal static void BeginFrame()
         {
             _keys = _nextKeys;
             _nextKeys = new HashSet<KeyCode>();
-            _touches = _nextTouches;
+            touches = _nextTouches;
             _nextTouches = Array.Empty<Touch>();
         }
 
@@ -73,7 +64,7 @@ namespace UnityEngine
             _nextKeys.Clear();
             _keys.Clear();
             _nextTouches = Array.Empty<Touch>();
-            _touches = Array.Empty<Touch>();
+            touches = Array.Empty<Touch>();
         }
     }
 }

@@ -19,14 +19,9 @@ namespace UnityEngine
             Call(target, name, null, out _);
         }
 
-        public static bool Send(Component target, string name, object value)
-        {
-            Call(target, name, value, out bool found);
-            return found;
-        }
-
-        // Calls a method by name (no parameter, or one taking value) and returns its result.
-        public static object Call(Component target, string name, object value, out bool found)
+        // Calls a method by name (no parameter, or one taking value) and returns its result; the
+        // script's exception is printed, as in the engine.
+        public static object Call(MonoBehaviour target, string name, object value, out bool found)
         {
             MethodInfo method = Pick(Find(target.GetType(), name), value);
             found = method != null;
@@ -34,7 +29,15 @@ namespace UnityEngine
             {
                 return null;
             }
-            return Invoke(method, target, method.GetParameters().Length == 0 ? Array.Empty<object>() : new[] { value });
+            try
+            {
+                return method.Invoke(target, method.GetParameters().Length == 0 ? Array.Empty<object>() : new[] { value });
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+                return null;
+            }
         }
 
         // Script exceptions are printed and the frame goes on, as in the engine.
@@ -47,19 +50,6 @@ namespace UnityEngine
             catch (Exception e)
             {
                 Debug.LogException(e);
-            }
-        }
-
-        private static object Invoke(MethodInfo method, object target, object[] args)
-        {
-            try
-            {
-                return method.Invoke(target, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-                return null;
             }
         }
 
@@ -88,34 +78,29 @@ namespace UnityEngine
             return fallback;
         }
 
-        // Methods with that name on the most derived type that declares any, below the engine's bases.
+        // Methods with that name on the most derived type that declares any, below MonoBehaviour.
         private static MethodInfo[] Find(Type type, string name)
         {
-            lock (_cache)
+            if (_cache.TryGetValue((type, name), out MethodInfo[] cached))
             {
-                if (_cache.TryGetValue((type, name), out MethodInfo[] cached))
-                {
-                    return cached;
-                }
-                var found = new List<MethodInfo>();
-                for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-                {
-                    foreach (MethodInfo method in t.GetMethods(Declared))
-                    {
-                        if (method.Name == name && !method.IsGenericMethodDefinition)
-                        {
-                            found.Add(method);
-                        }
-                    }
-                    if (found.Count > 0)
-                    {
-                        break;
-                    }
-                }
-                MethodInfo[] result = found.ToArray();
-                _cache[(type, name)] = result;
-                return result;
+                return cached;
             }
+            var found = new List<MethodInfo>();
+            for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (MethodInfo method in t.GetMethods(Declared))
+                {
+                    if (method.Name == name && !method.IsGenericMethodDefinition)
+                    {
+                        found.Add(method);
+                    }
+                }
+                if (found.Count > 0)
+                {
+                    break;
+                }
+            }
+            return _cache[(type, name)] = found.ToArray();
         }
     }
 
@@ -127,7 +112,7 @@ namespace UnityEngine
 
         public void RunPending()
         {
-            for (int i = 0; i < 100000 && _queue.TryDequeue(out Task task); i++)
+            while (_queue.TryDequeue(out Task task))
             {
                 TryExecuteTask(task);
             }

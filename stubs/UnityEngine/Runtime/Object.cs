@@ -1,25 +1,16 @@
 // Stand-in for the Unity engine: Object (null semantics of destroyed objects, Destroy, Find, Instantiate).
-using System;
-using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
     public class Object
     {
-        private static int _nextId;
-        private readonly int _instanceId = ++_nextId;
-        private string _objectName = "";
-
         internal bool IsDestroyed { get; set; }
 
         // Set while the object is being destroyed, so a second Destroy during OnDestroy is ignored.
         internal bool Dying { get; set; }
 
-        public virtual string name
-        {
-            get => _objectName;
-            set => _objectName = value ?? "";
-        }
+        public virtual string name { get; set; } = "";
 
         public static bool operator ==(Object a, Object b)
         {
@@ -34,65 +25,35 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Object obj ? this == obj : other == null && IsNull(this);
 
-        public override int GetHashCode() => _instanceId;
+        public override int GetHashCode() => base.GetHashCode();
 
         public override string ToString() => IsDestroyed ? "null" : $"{name} ({GetType().FullName})";
 
         public static void Destroy(Object obj, float t = 0f)
         {
-            if (!IsNull(obj))
-            {
-                EngineHost.ScheduleDestroy(obj, t);
-            }
+            EngineHost.ScheduleDestroy(obj, t);
         }
 
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
         {
-            if (!IsNull(obj))
-            {
-                EngineHost.DestroyNow(obj);
-            }
+            EngineHost.DestroyNow(obj);
         }
 
+        // The scripts pass their GameObject; its root is kept.
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (!IsNull(go))
-            {
-                go.transform.root.gameObject.KeptOnLoad = true;
-            }
+            ((GameObject)target).transform.root.gameObject.KeptOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (Object found in EngineHost.FindLive(typeof(T)))
-            {
-                return (T)found;
-            }
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object => (T)EngineHost.FindLive(typeof(T)).FirstOrDefault();
 
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var result = new List<T>();
-            foreach (Object found in EngineHost.FindLive(typeof(T)))
-            {
-                result.Add((T)found);
-            }
-            return result.ToArray();
-        }
-
-        public static T Instantiate<T>(T original) where T : Object =>
-            (T)Cloner.Instantiate(original, null, true, null, null);
+        public static T[] FindObjectsOfType<T>() where T : Object => EngineHost.FindLive(typeof(T)).Cast<T>().ToArray();
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
             (T)Cloner.Instantiate(original, parent, false, null, null);
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
             (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Cloner.Instantiate(original, null, true, position, rotation);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Cloner.Instantiate(original, parent, true, position, rotation);

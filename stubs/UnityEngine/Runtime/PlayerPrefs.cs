@@ -18,14 +18,8 @@ namespace UnityEngine
         private static Dictionary<string, Entry> _values;
 
         // Env var PLAYERPREFS_FILE, else playerprefs.json in the current directory.
-        internal static string FilePath
-        {
-            get
-            {
-                string path = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
-                return string.IsNullOrEmpty(path) ? Path.Combine(Directory.GetCurrentDirectory(), "playerprefs.json") : path;
-            }
-        }
+        private static string FilePath =>
+            Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") is { Length: > 0 } path ? path : "playerprefs.json";
 
         public static void SetInt(string key, int value)
         {
@@ -42,36 +36,16 @@ namespace UnityEngine
             Values[key] = new Entry { String = value ?? "" };
         }
 
-        public static int GetInt(string key) => GetInt(key, 0);
+        public static int GetInt(string key, int defaultValue = 0) => Find(key)?.Int ?? defaultValue;
 
-        public static int GetInt(string key, int defaultValue) => Find(key)?.Int ?? defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => Find(key)?.Float ?? defaultValue;
 
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-
-        public static float GetFloat(string key, float defaultValue) => Find(key)?.Float ?? defaultValue;
-
-        public static string GetString(string key) => GetString(key, "");
-
-        public static string GetString(string key, string defaultValue) => Find(key)?.String ?? defaultValue;
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-        }
+        public static string GetString(string key, string defaultValue = "") => Find(key)?.String ?? defaultValue;
 
         public static void Save()
         {
-            string path = Path.GetFullPath(FilePath);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
             var sorted = new SortedDictionary<string, Entry>(Values, StringComparer.Ordinal);
-            File.WriteAllText(path, JsonSerializer.Serialize(sorted, _options));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(sorted, _options));
         }
 
         internal static void Drop()
@@ -81,21 +55,9 @@ namespace UnityEngine
 
         private static Entry Find(string key) => Values.TryGetValue(key, out Entry entry) ? entry : null;
 
-        private static Dictionary<string, Entry> Values
-        {
-            get
-            {
-                if (_values == null)
-                {
-                    string path = FilePath;
-                    string text = File.Exists(path) ? File.ReadAllText(path) : "";
-                    _values = string.IsNullOrWhiteSpace(text)
-                        ? new Dictionary<string, Entry>()
-                        : JsonSerializer.Deserialize<Dictionary<string, Entry>>(text, _options);
-                }
-                return _values;
-            }
-        }
+        private static Dictionary<string, Entry> Values => _values ??= File.Exists(FilePath)
+            ? JsonSerializer.Deserialize<Dictionary<string, Entry>>(File.ReadAllText(FilePath), _options)
+            : new Dictionary<string, Entry>();
 
         // One stored value; exactly one of the three is set.
         private sealed class Entry

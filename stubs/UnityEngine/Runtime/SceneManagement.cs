@@ -1,12 +1,12 @@
 // Stand-in for the Unity engine: scene loading (SceneManager, Scene, AsyncOperation).
 using System;
-using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    // The scripts don't wait on it: the load happens at the end of the frame.
+    public class AsyncOperation
     {
-        public bool isDone { get; internal set; }
     }
 }
 
@@ -14,61 +14,23 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        private readonly string _name;
-        private readonly int _handle;
-
-        internal Scene(string name, int handle)
+        internal Scene(string name)
         {
-            _name = name;
-            _handle = handle;
+            this.name = name;
         }
 
-        public string name => _name ?? "";
+        public string name { get; }
 
-        public GameObject[] GetRootGameObjects()
-        {
-            if (_handle == 0 || _handle != SceneManager.GetActiveScene()._handle)
-            {
-                return Array.Empty<GameObject>();
-            }
-            var roots = new List<GameObject>();
-            foreach (GameObject go in EngineHost.RootObjects)
-            {
-                if (!go.KeptOnLoad)
-                {
-                    roots.Add(go);
-                }
-            }
-            return roots.ToArray();
-        }
-
+        public GameObject[] GetRootGameObjects() => EngineHost.RootObjects.Where(go => !go.KeptOnLoad).ToArray();
     }
 
     public static class SceneManager
     {
-        private static Scene _active;
-        private static int _loads;
+        private static Scene _active = new Scene("");
 
         public static Scene GetActiveScene() => _active;
 
         public static void LoadScene(string sceneName)
-        {
-            Request(sceneName, null);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            var operation = new AsyncOperation();
-            Request(sceneName, operation);
-            return operation;
-        }
-
-        internal static void SetActive(string name)
-        {
-            _active = string.IsNullOrEmpty(name) ? default : new Scene(name, ++_loads);
-        }
-
-        private static void Request(string sceneName, AsyncOperation operation)
         {
             if (!EngineHost.HasScene(sceneName))
             {
@@ -76,7 +38,18 @@ namespace UnityEngine.SceneManagement
                     $"Scene '{sceneName}' couldn't be loaded because it has not been added to the build settings.",
                     nameof(sceneName));
             }
-            EngineHost.RequestScene(sceneName, operation);
+            EngineHost.RequestScene(sceneName);
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            LoadScene(sceneName);
+            return new AsyncOperation();
+        }
+
+        internal static void SetActive(string name)
+        {
+            _active = new Scene(name);
         }
     }
 }

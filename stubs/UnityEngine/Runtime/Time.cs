@@ -1,33 +1,16 @@
 // Stand-in for the Unity engine: the virtual clock (Time) and the seeded Random.
-using System;
-
 namespace UnityEngine
 {
     public static class Time
     {
-        private static float _timeScale = 1f;
         private static float _deltaTime;
-        private static float _unscaledDeltaTime;
 
         public static float deltaTime => InFixedStep ? fixedDeltaTime : _deltaTime;
-        public static float unscaledDeltaTime => _unscaledDeltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float time => (float)Clock;
+        public static float unscaledDeltaTime { get; private set; }
+        public static float fixedDeltaTime => 0.02f;
         public static float realtimeSinceStartup => (float)UnscaledClock;
         public static int frameCount { get; private set; }
-
-        public static float timeScale
-        {
-            get => _timeScale;
-            set
-            {
-                if (value < 0f)
-                {
-                    throw new ArgumentException("Time.timeScale can't be negative");
-                }
-                _timeScale = value;
-            }
-        }
+        public static float timeScale { get; set; } = 1f;
 
         internal static double Clock { get; private set; }
         internal static double UnscaledClock { get; private set; }
@@ -36,8 +19,8 @@ namespace UnityEngine
         internal static void BeginFrame(float step)
         {
             frameCount++;
-            _unscaledDeltaTime = step;
-            _deltaTime = step * _timeScale;
+            unscaledDeltaTime = step;
+            _deltaTime = step * timeScale;
             UnscaledClock += step;
             Clock += _deltaTime;
         }
@@ -48,30 +31,29 @@ namespace UnityEngine
             Clock = 0;
             UnscaledClock = 0;
             _deltaTime = 0f;
-            _unscaledDeltaTime = 0f;
-            _timeScale = 1f;
-            fixedDeltaTime = 0.02f;
+            unscaledDeltaTime = 0f;
+            timeScale = 1f;
             InFixedStep = false;
         }
     }
 
     public static class Random
     {
-        internal const int DefaultSeed = 12345;
-        private static System.Random _generator = new System.Random(DefaultSeed);
+        private const int Seed = 12345;
+        private static System.Random _generator = new System.Random(Seed);
 
         // In [0, 1], both ends included.
         public static float value => (float)(_generator.Next() / (double)(int.MaxValue - 1));
-
-        public static void InitState(int seed)
-        {
-            _generator = new System.Random(seed);
-        }
 
         public static int Range(int minInclusive, int maxExclusive) =>
             maxExclusive <= minInclusive ? minInclusive : _generator.Next(minInclusive, maxExclusive);
 
         public static float Range(float minInclusive, float maxInclusive) =>
             minInclusive + value * (maxInclusive - minInclusive);
+
+        internal static void Reset()
+        {
+            _generator = new System.Random(Seed);
+        }
     }
 }

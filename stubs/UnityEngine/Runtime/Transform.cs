@@ -47,17 +47,9 @@ namespace UnityEngine
             set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
-        public Vector3 localEulerAngles
-        {
-            get => _localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
+        public Vector3 localEulerAngles => _localRotation.eulerAngles;
 
         // Ignores the skew that rotated, non-uniformly scaled parents would give.
         public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
@@ -67,13 +59,6 @@ namespace UnityEngine
             if (p == _parent)
             {
                 return;
-            }
-            for (Transform t = p; t != null; t = t._parent)
-            {
-                if (t == this)
-                {
-                    throw new UnityException("Can't make a transform a child of itself or of its own children.");
-                }
             }
             bool wasActive = gameObject.activeInHierarchy;
             Vector3 worldPosition = position;
@@ -101,10 +86,6 @@ namespace UnityEngine
             Transform current = this;
             foreach (string part in n.Split('/'))
             {
-                if (part.Length == 0)
-                {
-                    continue;
-                }
                 current = current._children.Find(c => !c.IsDestroyed && c.gameObject.name == part);
                 if (current == null)
                 {
@@ -166,48 +147,10 @@ namespace UnityEngine
             localScale = source.localScale;
         }
 
-        internal void TakeHierarchyFrom(Transform old)
-        {
-            _parent = old._parent;
-            if (_parent != null)
-            {
-                _parent._children[_parent._children.IndexOf(old)] = this;
-            }
-            foreach (Transform child in old._children)
-            {
-                child._parent = this;
-                _children.Add(child);
-            }
-            old._parent = null;
-            old._children.Clear();
-        }
-
         internal void DetachFromParent()
         {
             _parent?._children.Remove(this);
             _parent = null;
-        }
-
-        internal Component FindInChildren(Type type, bool includeInactive)
-        {
-            if (!includeInactive && !gameObject.activeInHierarchy)
-            {
-                return null;
-            }
-            Component own = gameObject.GetComponent(type);
-            if (own != null)
-            {
-                return own;
-            }
-            foreach (Transform child in _children)
-            {
-                Component found = child.FindInChildren(type, includeInactive);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
         }
 
         internal void CollectInChildren(Type type, bool includeInactive, IList result)
@@ -228,12 +171,11 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
+        // The scripts set heights only.
         public enum Axis
         {
-            Horizontal = 0,
             Vertical = 1
         }
-
 
         internal RectTransform()
         {
@@ -246,7 +188,7 @@ namespace UnityEngine
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+            sizeDelta = new Vector2(sizeDelta.x, size);
         }
 
         internal override void CopyLocalValues(Transform source)

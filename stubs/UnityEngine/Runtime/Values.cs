@@ -11,7 +11,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         public float r;
         public float g;
@@ -26,23 +26,10 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b)
-            : this(r, g, b, 1f)
-        {
-        }
-
         public static Color clear => new Color(0f, 0f, 0f, 0f);
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color red => new Color(1f, 0f, 0f, 1f);
         public static Color green => new Color(0f, 1f, 0f, 1f);
-
-        public static bool operator ==(Color x, Color y) => x.Equals(y);
-        public static bool operator !=(Color x, Color y) => !x.Equals(y);
-
-        public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-        public override bool Equals(object obj) => obj is Color other && Equals(other);
-        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
     [Serializable]
@@ -62,8 +49,6 @@ namespace UnityEngine
         }
 
         public Vector2 size => new Vector2(width, height);
-
-        public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
     }
 
     [Serializable]
@@ -113,14 +98,12 @@ namespace UnityEngine
             distance = tMin;
             return true;
         }
-
-        public override string ToString() => $"Center: {center}, Extents: {extents}";
     }
 
     [Serializable]
     public struct LayerMask
     {
-        private static readonly Dictionary<int, string> _names = new Dictionary<int, string>();
+        private static readonly Dictionary<string, int> _layers = new Dictionary<string, int>();
 
         [SerializeField]
         private int _mask;
@@ -128,17 +111,7 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask._mask;
         public static implicit operator LayerMask(int mask) => new LayerMask { _mask = mask };
 
-        public static int NameToLayer(string layerName)
-        {
-            foreach (KeyValuePair<int, string> pair in _names)
-            {
-                if (pair.Value == layerName)
-                {
-                    return pair.Key;
-                }
-            }
-            return -1;
-        }
+        public static int NameToLayer(string layerName) => _layers.TryGetValue(layerName, out int layer) ? layer : -1;
 
         public static int GetMask(params string[] layerNames)
         {
@@ -156,18 +129,7 @@ namespace UnityEngine
 
         internal static void SetName(int layer, string name)
         {
-            if (layer < 0 || layer > 31)
-            {
-                throw new ArgumentOutOfRangeException(nameof(layer));
-            }
-            _names[layer] = name;
-        }
-
-        static LayerMask()
-        {
-            _names[0] = "Default";
-            _names[2] = "Ignore Raycast";
-            _names[5] = "UI";
+            _layers[name] = layer;
         }
     }
 }
