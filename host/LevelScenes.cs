@@ -132,8 +132,8 @@ namespace Host
             return hero;
         }
 
-        // One object follows and shakes, so after a shake (which sets localPosition, i.e. the world
-        // position of a root, and puts it back at the end) the camera is where CameraFolow2 wants it.
+        // One object follows and shakes: a shake moves it around where it was and puts it back at
+        // the end, then CameraFolow2 takes it on.
         private static void Camera(Transform player)
         {
             var camera = Obj<UnityEngine.Camera>(null, "MainCamera", typeof(CameraFolow2), typeof(CameraShaker)).At(0, 6, -15);

@@ -167,8 +167,8 @@ public abstract class AbstractPlayerComponent : MonoBehaviour
     }
 
     /// <summary>
-    /// The timer coroutine is not cancelled by a later call, so an earlier timer can still remove a
-    /// group re-enabled for the same name.
+    /// The timer coroutine is not cancelled by a later call; it removes only the entry it started
+    /// with, so a group re-enabled for the same name keeps its own duration.
     /// </summary>
     public void GodModeOn(float timeOut, bool indicate = true, string group = "main")
     {
@@ -184,7 +184,11 @@ public abstract class AbstractPlayerComponent : MonoBehaviour
 
     IEnumerator GodModeOffByTime(string group, float timeOut)
     {
+        var options = _godModes[group];
         yield return new WaitForSeconds(timeOut);
+        if (_godModes.TryGetValue(group, out var current) && current != options)
+            yield break;
+
         GodModeReset(group);
         OnGodMode(GodModeStates.Off);
     }
@@ -259,14 +263,14 @@ public abstract class AbstractPlayerComponent : MonoBehaviour
     }
 
     /// <summary>
-    /// Landing clears the count; an active super jump ends only when the player next starts
-    /// falling.
+    /// Landing clears the count; an active super jump, or the main skill's god mode, ends only when
+    /// the player next starts falling.
     /// </summary>
     private void EnchantReset()
     {
         _enchantCounter = 0;
         
-        if (IsOnSuperJump)
+        if (IsOnSuperJump || _godModes.ContainsKey("superjump"))
             _events.OnPlayerStartFalling += EnchantResetCompleted;
     }
 

@@ -12,8 +12,7 @@ public abstract class AbstractPopupComponent : MonoBehaviour
     public bool IsCancelable = true;
     private GameObject _target { get { return Target ? Target : gameObject; } }
     /// <summary>
-    /// Shared across all popups, yet every instance's Awake replaces it with an empty list,
-    /// dropping entries from popups already open.
+    /// Shared across all popups; the first Awake creates it.
     /// </summary>
     public static List<AbstractPopupComponent> CurrentPopups { get; private set; }
 
@@ -21,7 +20,8 @@ public abstract class AbstractPopupComponent : MonoBehaviour
 
     void Awake()
     {
-        CurrentPopups = new List<AbstractPopupComponent>();
+        if (CurrentPopups == null)
+            CurrentPopups = new List<AbstractPopupComponent>();
     }
 
     public static void CloseAllCancelabels()
@@ -44,7 +44,8 @@ public abstract class AbstractPopupComponent : MonoBehaviour
         ShowAnimated();
         Time.timeScale = 0;
 
-        CurrentPopups.Add(this);
+        if (!CurrentPopups.Contains(this))
+            CurrentPopups.Add(this);
     }
 
     private void ShowAnimated()

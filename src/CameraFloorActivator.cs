@@ -52,7 +52,7 @@ public class CameraFloorActivator : MonoBehaviour
         foreach (var floor in _floors)
         {
             var floorY = floor.transform.position.y + _cameraOffset;
-            var visibleAbs = ((floorY + floor.TopMargin) + _paddingBottom > camPosY) && ((floorY - floor.BottomMargin + _cameraOffset - _paddintTop) < camPosY);
+            var visibleAbs = ((floorY + floor.TopMargin) + _paddingBottom > camPosY) && ((floorY - floor.BottomMargin - _paddintTop) < camPosY);
             floor.gameObject.SetActive(visibleAbs);
         }
     }

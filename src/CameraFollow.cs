@@ -51,8 +51,7 @@ public class CameraFollow : MonoBehaviour
     public void MoveToTarget(float offset)
     {
         var desirePosition = Target.position + _offset + Vector3.up * offset;
-        // Uses the camera's own Y plus offset, not the target Y.
-        _minY = transform.position.y + _offset.y + offset;
+        _minY = Target.position.y + offset;
         iTween.MoveTo(gameObject, iTween.Hash("position", (desirePosition), "time", 0.5f, "easetype", iTween.EaseType.easeInOutQuad));
     }
 

@@ -55,7 +55,7 @@ public class CameraFolow2 : MonoBehaviour
         Vector3 desirePosition = target.position + offset + Vector3.up * offsetValue;
         // Update keeps running during the tween and fights it unless _minY lets the target
         // position agree.
-        _minY = transform.position.y + offset.y + offsetValue;
+        _minY = target.position.y + offsetValue;
         iTween.MoveTo(gameObject, iTween.Hash("position", (desirePosition), "time", 0.5f, "easetype", iTween.EaseType.easeInOutQuad));
     }
     

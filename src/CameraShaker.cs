@@ -17,9 +17,7 @@ public class CameraShaker : MonoBehaviour
             var x = Random.Range(-1f, 1f) * magnitude;
             var y = Random.Range(-1f, 1f) * magnitude;
 
-            // Sets localPosition from random values alone, so the shake is around the parent
-            // origin, not originPos.
-            transform.localPosition = new Vector3(x,y,originPos.z);
+            transform.position = new Vector3(originPos.x + x, originPos.y + y, originPos.z);
 
             elapsed += Time.deltaTime;
 

@@ -90,7 +90,8 @@ public class FirebaseControllerDD : MonoBehaviour
 
 	private void OnReadyInner(bool success)
 	{
-		InitRemoteConfig();
+		if (success)
+			InitRemoteConfig();
 	}
 
 	#endregion

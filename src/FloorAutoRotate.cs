@@ -6,9 +6,9 @@ public class FloorAutoRotate : MonoBehaviour
     public float Speed = 1;
 
     /// <summary>
-    /// Starts a new looping iTween rotation every frame while Speed is above zero.
+    /// Starts one looping iTween rotation when Speed is above zero.
     /// </summary>
-    void Update()
+    void Start()
     {
         if(Speed <= 0)
             return;

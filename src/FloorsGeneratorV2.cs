@@ -202,7 +202,7 @@ public class FloorsGeneratorV2 : MonoBehaviour
 		// Coins are dealt in whole steps; the remainder below one step is lost, e.g. 95 in steps
 		// of 10 with 3 piles shares 90 and drops 5. Piles can also stay at zero.
 		var amounts = new int[ count ];
-		for (int i = amountTotal; i >= step; i -= step)
+		for (int i = amountTotal; i >= step && count > 0; i -= step)
 		{
 			amounts[ UnityEngine.Random.Range( 0, count ) ] += step;
 		}
@@ -292,6 +292,7 @@ public class FloorsGeneratorV2 : MonoBehaviour
 		foreach( var d in deprecated )
 		{
 			var item      = Instantiate( prefab, d.transform.parent );
+			item.AddComponent<GroupComponents>().GroupName = group;
 			DestroyImmediate( d.gameObject );
 		}
 	}

@@ -55,7 +55,7 @@ public class FloorsRotation : MonoBehaviour
             }
             else
             {
-                return;
+                continue;
             }
         }
     }

@@ -502,6 +502,8 @@ public class LevelSceneController : MonoBehaviour
   /// </summary>
   public void OnLevelCompleteHandle()
   {
+    if (_levelEnded) return;
+
     if (AllMissionsCompleted)
     {
       Debug.Log("level complete");

@@ -41,6 +41,7 @@ public class LocalizationFontController : MonoBehaviour
         
         else if (this != Instance)
         {
+            Instance.UpdateTexts();
             Destroy(gameObject);
         }
     }

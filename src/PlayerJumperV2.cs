@@ -47,9 +47,7 @@ public class PlayerJumperV2 : APlayerJumper
 
 	private void Awake()
 	{
-		// NameToLayer returns a layer index, not a bit mask, yet it is passed as the mask to
-		// Physics.Raycast below.
-		_floorLayerMask = LayerMask.NameToLayer("Floor");
+		_floorLayerMask = LayerMask.GetMask("Floor");
 		BestFallingDistance = 0f;
 		_events = Object.FindObjectOfType<LevelEventManager>();
 		_players = Object.FindObjectOfType<PlayersManager>();

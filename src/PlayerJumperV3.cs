@@ -137,7 +137,7 @@ public class PlayerJumperV3 : APlayerJumper
 			if ((int)_floorLayer == ((int)_floorLayer | (1 << other.gameObject.layer)))
 			{
 				_skipFloors--;
-				_events.ThrowFloorHandler(_player.IsOnSuperJump);
+				_events.ThrowFloorHandler((bool)_player && _player.IsOnSuperJump);
 			}
 			if (_skipFloors <= 0)
 			{

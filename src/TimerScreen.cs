@@ -22,6 +22,7 @@ public class TimerScreen : MonoBehaviour
     public UnityEvent OnCompleted;
 
     private bool _enabled = false;
+    private int _runs;
     private System.Action<double> _onChangeSeconds = null;
     private TimeSpan _remainTime;
     
@@ -45,10 +46,12 @@ public class TimerScreen : MonoBehaviour
 
         _remainTime = timeout;
         _enabled = true;
+        var run = ++_runs;
 
         // Zero is included, so a 3 s timeout shows 3, 2, 1, 0 and completes about 4 s after start.
-        // StopTimer ends the loop at the next tick, and OnCompleted still fires.
-        while (_remainTime.TotalSeconds >= 0 && _enabled)
+        // StopTimer ends the loop at the next tick, and OnCompleted still fires, unless the timer
+        // was started again by then.
+        while (_remainTime.TotalSeconds >= 0 && _enabled && run == _runs)
         {
             OnChangeHandle(_remainTime);
 
@@ -57,6 +60,9 @@ public class TimerScreen : MonoBehaviour
             // Scaled time, so the countdown halts while Time.timeScale is 0.
             yield return new WaitForSeconds(1);
         }
+
+        if (run != _runs)
+            yield break;
 
         Debug.Log(string.Format("Timer completed: {0:00}:{1:00}", _remainTime.Minutes, _remainTime.Seconds));
         _enabled = false;

@@ -191,15 +191,21 @@ namespace Game.Tests
 
             var players = Get<PlayersManager>();
             var hero = Find("Player/Player01").GetComponent<SphereCollider>();
-            run.Do("touch FloorsGroup/Floor00/FloorTrigger", "touch FloorsGroup/Floor01/FloorTrigger");
+            run.Do("touch FloorsGroup/Floor00/FloorTrigger", "wait 0.3", "touch FloorsGroup/Floor01/FloorTrigger", "wait 0.3");
             Assert.False(players.IsOnSuperJump);
-            run.Do("touch FloorsGroup/Floor02/FloorTrigger", "touch FloorsGroup/Floor03/FloorTrigger");
+            run.Do("touch FloorsGroup/Floor02/FloorTrigger", "wait 0.3", "touch FloorsGroup/Floor03/FloorTrigger");
             Assert.True(players.IsOnSuperJump);
             Assert.True(hero.isTrigger);
             Assert.Equal(2, Get<LevelSceneController>().SuperJumpFloors);
+            var camera = Find("MainCamera").transform;
+            var cameraY = camera.position.y;
             run.Do("leave FloorsGroup/Floor03");
             Assert.False(hero.isTrigger);
-            Assert.NotEqual(0f, Find("MainCamera").transform.position.x);
+            Assert.NotEqual(0f, camera.position.x);
+            Assert.InRange(camera.position.y, cameraY - 1f, cameraY + 0.1f);
+            // After the shake the camera is about 17 below the top floor, within the 25 that keep it on.
+            run.Do("wait 0.6", "touch FloorsGroup/Floor04/FloorTrigger");
+            Assert.True(Shown("FloorsGroup/Floor00"));
             run.Do("touch FloorsGroup/Enemy");
             Assert.False(Shown("Canvas/ContinueScreen/screen"));
 
@@ -240,21 +246,27 @@ namespace Game.Tests
             using var run = new GameRun();
             PlayerService.Instance.Coins = 4500;
             PlayerService.Instance.LifeSavers = 1;
+            PlayerService.Instance.SkillOwn = 1;
             run.PlayNext();
-            run.Do("touch FloorsGroup/Enemy");
+            run.Do("touch FloorsGroup/Enemy", "touch FloorsGroup/Enemy");
             Assert.Equal("1", Text(Continue + "UseLifeSaverBtn/Counter/Text"));
             run.Do($"click {Continue}UseLifeSaverBtn", "touch FloorsGroup/Enemy");
             Assert.Equal(0, PlayerService.Instance.LifeSavers);
             Assert.False(Shown("Canvas/ContinueScreen/screen"));
+            Assert.Equal(1f, Time.timeScale);
 
-            run.Do("wait 2.5", "touch FloorsGroup/Enemy");
+            // Hiro's skill swaps the life saver's god mode for one that the landing ends; the life
+            // saver's timer then leaves the bought life's own two seconds alone.
+            run.Do("click Canvas/SkillBtn", "wait 0.8", "land FloorsGroup/Floor03", "touch FloorsGroup/Enemy");
             Assert.False(Enabled(Continue + "UseLifeSaverBtn"));
             run.Do($"click {Continue}BuyExtraLifeBtn", "touch FloorsGroup/Enemy");
             Assert.Equal(3000, PlayerService.Instance.Coins);
             Assert.Equal("3,000", Text("Canvas/TopPanel/CoinsBtn/Text"));
             Assert.False(Shown("Canvas/ContinueScreen/screen"));
+            run.Do("wait 1.5", "touch FloorsGroup/Enemy");
+            Assert.False(Shown("Canvas/ContinueScreen/screen"));
 
-            run.Do("wait 2.5", "touch FloorsGroup/Enemy");
+            run.Do("wait 1", "touch FloorsGroup/Enemy");
             var ad = run.Do($"click {Continue}AdBtn", "wait 3", "touch FloorsGroup/Enemy");
             Assert.Contains("resurrect_by_reward (level_name=map_01, level=0, character=Hiro)", ad);
             Assert.False(Shown("Canvas/ContinueScreen/screen"));
@@ -297,7 +309,7 @@ namespace Game.Tests
             using (var run = new GameRun())
             {
                 PlayerService.Instance.IsLoggedToGoogle = true;
-                var won = run.PlayNext() + run.Do("touch FloorsGroup/Star01", "touch FloorsGroup/Star02", "touch FloorsGroup/Finish");
+                var won = run.PlayNext() + run.Do("touch FloorsGroup/Star01", "touch FloorsGroup/Star02", "touch FloorsGroup/Finish", "touch FloorsGroup/Star03");
                 Assert.Equal("Level complete!", Text(End + "Title"));
                 Assert.True(Shown(End + "Stars/Stars02"));
                 Assert.Equal("200", Text(End + "Completed/RewardsCountText"));
@@ -452,6 +464,8 @@ namespace Game.Tests
                 run.Do("wait 0.1");
                 Assert.Equal("Играть", Text("Canvas/ButtonStart/Text"));
                 Assert.Equal("CyrillicFont", Find("Canvas/ButtonStart/Text").GetComponent<Text>().font.name);
+                run.Do("click Canvas/ButtonStart", "wait 2");
+                Assert.Equal("CyrillicFont", Find("Canvas/MenuSlider/map_01/Title").GetComponent<Text>().font.name);
                 Assert.Equal("Play", LocalizationService.GetString("button_start", "en"));
                 Assert.Equal("[no_such_term]", LocalizationService.GetString("no_such_term"));
             }
